@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.Linq;
+using Zaltatro.Source.Sessions;
+using Zaltatro.Source.Database;
+using Zaltatro.Source.Messages;
+using System.Data;
+
+namespace Zaltatro.Source.Game.Quests
+{
+    /// <summary>
+    /// Holds every quest grouped by its Category value, one list per category. LoadAll fills it.
+    /// </summary>
+    public class QuestManager
+    {
+        /// <summary>
+        /// Quests that are in Key are middle categories, each List of Quest has different categorys.
+        /// </summary>
+        public Dictionary<string, List<Quest>> Quests = new Dictionary<string, List<Quest>>();
+
+        public void LoadAll()
+        {
+            DataTable questTable = HarmonyEnvironment.dbManager.getOutput<DataTable>("SELECT * FROM `quests`");
+
+            Quest singleQuest;
+            foreach (DataRow row in questTable.Rows)
+            {
+                singleQuest = new Quest(row);
+                // A category's list is created together with its first quest, so each key always
+                // holds at least one quest.
+                if (!this.Quests.ContainsKey(singleQuest.Category)) // When there is no Category yet, then add it first.
+                {
+                    this.Quests.Add(singleQuest.Category, new List<Quest>());
+                    this.Quests[singleQuest.Category].Add(singleQuest);
+                }
+                else // (Else) when there is an category alrdy, then add the quest to it.
+                    this.Quests[singleQuest.Category].Add(singleQuest);
+            }
+
+            Logging.PrintLog("Loaded {0} quests!", this.Quests.Count);
+        }
+
+        /// <summary>
+        /// If the session has a QuestId, that quest is written first in its own block. Each block
+        /// starts with Category, a zero and quests.Count.
+        /// </summary>
+        public void Serialize(SessionComponent session, string Category, List<Quest> quests, ServerMessage message)
+        {
+            if (session.QuestId != 0)
+            {
+                DataRow row = HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM quests WHERE id = '" + session.QuestId + "'");
+                Quest questInside = new Quest(row);
+
+                message.AppendStringWithBreak(Category);
+                message.AppendInt32(0);
+                message.AppendInt32(quests.Count);
+
+                questInside.Serialize(message); // append questInside to packet
+            }
+
+            message.AppendStringWithBreak(Category);
+            message.AppendInt32(0);
+            message.AppendInt32(quests.Count);
+
+            // Only the first quest of the list is written, even though the count covers the whole
+            // list.
+            quests[0].Serialize(message); // append first element to packet
+        }
+    }
+}

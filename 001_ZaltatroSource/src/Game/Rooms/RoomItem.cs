@@ -1,0 +1,171 @@
+using System;
+using Zaltatro.Source.Messages;
+using Zaltatro.Source.Database;
+using System.Data;
+using Zaltatro.Source.Virtual;
+using Zaltatro.Source.Game.Furniture;
+using Zaltatro.Source.Game.Groups;
+namespace Zaltatro.Source.Game.Rooms
+{
+    public class RoomItem
+    {
+        private readonly uint _id;
+        private readonly uint _baseitem;
+        private int _x;
+        private int _y;
+        private int _rot;
+        private string _z;
+        private string _extradata;
+        private string _wallpos;
+        private Moodlight _moodlight;
+
+        public uint Id
+        {
+            get { return _id; }
+        }
+
+        public uint Baseitem
+        {
+            get { return _baseitem; }
+        }
+
+        public int X
+        {
+            get { return _x; }
+            set { _x = value; }
+        }
+
+        public int Y
+        {
+            get { return _y; }
+            set { _y = value; }
+        }
+
+        public int Rot
+        {
+            get { return _rot; }
+            set { _rot = value; }
+        }
+
+        public string Z
+        {
+            get { return _z; }
+            set { _z = value; }
+        }
+
+        public string Extradata
+        {
+            get { return _extradata; }
+            set { _extradata = value; }
+        }
+
+        public string WallPos
+        {
+            get { return _wallpos; }
+            set { _wallpos = value; }
+        }
+
+        public Moodlight Moodlight
+        {
+            get { return _moodlight; }
+            set { _moodlight = value; }
+        }
+
+        public RoomItem(DataRow row)
+        {
+            using (var dbClient = new DatabaseReader(row))
+            {
+                this._x = dbClient.getInt32("x");
+                this._y = dbClient.getInt32("y");
+                this._z = dbClient.getString("z");
+                this._id = dbClient.getUInt32("id");
+                this._baseitem = dbClient.getUInt32("baseid");
+                this._extradata = dbClient.getString("extradata");
+                this._rot = dbClient.getInt32("rot");
+                this._wallpos = dbClient.getString("wallpos");
+            }
+        }
+
+        public BaseFurniture GetBase()
+        {
+            return new BaseFurniture().Parse(_baseitem);
+        }
+
+        public void Serialize(uint uid, ServerMessage message)
+        {
+            if (GetBase().Type == "s")
+            {
+                message.AppendUInt32(this._id);
+                message.AppendInt32(GetBase().SpriteId);
+                message.AppendInt32(this._x);
+                message.AppendInt32(this._y);
+                message.AppendInt32(this._rot);
+                message.AppendStringWithBreak(this._z);
+                if (GetBase().InteractionType == "gift")
+                {
+                    int status = 0;
+                    string[] data = this.Extradata.Split(';');
+                    int c = int.Parse(data[2]);
+                    int b = int.Parse(data[3]);
+                    status = c * 1000 + b;
+                    message.AppendInt32(status);
+
+                    uint Id = (uint)int.Parse(data[0]);
+                    var user = new VirtualUser(HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM users WHERE id = '" + Id + "'"));
+                    if (user != null)
+                    {
+                        message.AppendInt32(1);//count
+                        message.AppendInt32(6);//ver
+                        message.AppendStringWithBreak("EXTRA_PARAM");
+                        message.AppendStringWithBreak("");
+                        message.AppendStringWithBreak("MESSAGE");
+                        message.AppendStringWithBreak(data[1]);
+                        message.AppendStringWithBreak("PURCHASER_NAME");
+                        message.AppendStringWithBreak(user._username);
+                        message.AppendStringWithBreak("PURCHASER_FIGURE");
+                        message.AppendStringWithBreak(user._look);
+                        message.AppendStringWithBreak("PRODUCT_CODE");
+                        message.AppendStringWithBreak("");
+                        message.AppendStringWithBreak("state");
+                        message.AppendStringWithBreak("0");
+                    }
+                    else
+                    {
+                        message.AppendInt32(0);
+                    }
+
+                }
+                else
+                {
+                    message.AppendInt32(0);
+                    message.AppendInt32(GetBase().InteractionType == "guild" ? 2 : 0);
+                    if (GetBase().InteractionType == "guild")
+                    {
+                        try
+                        {
+                            message.AppendInt32(5);
+                            message.AppendStringWithBreak("0");
+                            message.AppendStringWithBreak(Extradata);
+                            message.AppendStringWithBreak(GroupManager.Parse(int.Parse(Extradata)).Badge);
+                            message.AppendStringWithBreak(GroupManager.Parse(int.Parse(Extradata)).Colors[0]);
+                            message.AppendStringWithBreak(GroupManager.Parse(int.Parse(Extradata)).Colors[1]);
+                        }
+                        catch (Exception e)
+                        {
+                            Console.WriteLine(e);
+                        }
+                    }
+                    else
+                    {
+                        message.AppendStringWithBreak(this._extradata);
+                    }
+                }
+                message.AppendInt32(-1);
+                message.AppendInt32(1);
+                message.AppendUInt32(uid);
+            }
+
+        }
+    }
+
+}

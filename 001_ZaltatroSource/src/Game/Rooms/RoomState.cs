@@ -1,0 +1,9 @@
+namespace Zaltatro.Source.Game.Rooms
+{
+    public enum RoomState
+    {
+        OPEN,
+        LOCKED,
+        PASSWORD
+    }
+}

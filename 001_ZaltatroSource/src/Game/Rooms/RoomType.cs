@@ -1,0 +1,8 @@
+namespace Zaltatro.Source.Game.Rooms
+{
+    public enum RoomType
+    {
+        PUBLIC,
+        PRIVATE
+    }
+}

@@ -1,0 +1,76 @@
+using Zaltatro.Source.Messages;
+using Zaltatro.Source.Sessions;
+using Zaltatro.Source.Game.Rooms;
+using System;
+using System.Collections.Generic;
+
+namespace Zaltatro.Source.Packets
+{
+    internal class BeginEnterRoomShit : ServerMessage, IMessageEvent
+    {
+        public int Id { get { return 393; } }
+
+        public void Invoke(SessionComponent Session, ClientMessage Msg)
+        {
+            uint room_id = Msg.getUInt32();
+            string pw = Msg.getString();
+            int rating = Msg.getInt32();
+
+            if (Session.Room != null) { HarmonyEnvironment.Rooms[Session.Room.Id].Remove(Session); }
+
+            Session.Room = HarmonyEnvironment.Game.NavigatorManager.GetRoomsById(room_id);
+
+            if (Session.Room == null) return;
+
+            Init(2034);
+            Send(Session);
+
+            Init(322);
+            AppendStringWithBreak(Session.Room.ModelName);
+            AppendUInt32(Session.Room.Id);
+
+            Send(Session);
+
+            if (Session.Room.Wallpaper != "0.0")
+            {
+                Init(1899);
+                AppendStringWithBreak("wallpaper");
+                AppendStringWithBreak(Session.Room.Wallpaper);
+
+                Send(Session);
+            }
+
+            if (Session.Room.Floor != "0.0")
+            {
+                Init(1899);
+                AppendStringWithBreak("floor");
+                AppendStringWithBreak(Session.Room.Floor);
+
+                Send(Session);
+            }
+
+            Init(1899);
+            AppendStringWithBreak("landscape");
+            AppendStringWithBreak(Session.Room.Landscape);
+            Send(Session);
+
+            Init(3926);
+            AppendInt32(Session.Room.Owner == Session.User._username ? 4 : 0);
+            Send(Session);
+
+            if (Session.Room.Owner == Session.User._username)
+            {
+                Init(3157);
+                Send(Session);
+            }
+
+            Init(1272);
+            AppendInt32(Session.Room.Score);
+            AppendBool(!(Session.Room.Owner == Session.User._username || Session.VotedRooms.Contains(Session.Room.Id)));
+            Send(Session);
+
+            if(Session.Room.Id == Session.User._homeRoom)
+             new GetModelData().Invoke(Session, Msg);
+        }
+    }
+}

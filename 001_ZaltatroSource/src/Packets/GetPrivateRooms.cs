@@ -1,0 +1,32 @@
+using Zaltatro.Source.Sessions;
+using Zaltatro.Source.Messages;
+
+namespace Zaltatro.Source.Packets
+{
+    public class GetPrivateRooms : ServerMessage, IMessageEvent
+    {
+        public int Id
+        {
+            get { return 1050; }
+        }
+
+        public void Invoke(SessionComponent Session, ClientMessage Msg)
+        {
+            // int.Parse throws if the client sends a value that is not a number.
+            int CategoryId = int.Parse(Msg.getString());
+            string query;
+            // -1 lists private rooms of every category, capped at 50. Any other id lists all rooms
+            // in that category, uncapped. Both are sorted ascending by users_now.
+            if (CategoryId == -1)
+            {
+                query = "SELECT * FROM rooms WHERE roomtype = 'private' ORDER BY users_now LIMIT 50";
+                Session.SendPacket(HarmonyEnvironment.Game.NavigatorManager.GetByQuery(query, 1, CategoryId.ToString()));
+            }
+            else
+            {
+                query = "SELECT * FROM rooms WHERE category = '" + CategoryId + "' ORDER BY users_now";
+                Session.SendPacket(HarmonyEnvironment.Game.NavigatorManager.GetByQuery(query, 1, CategoryId.ToString()));
+            }
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Linq;
+
+using Zaltatro.Source.Messages;
+using Zaltatro.Source.Game.Rooms;
+
+namespace Zaltatro.Source.Packets
+{
+    class MoodlightSwitch : ServerMessage, IMessageEvent
+    {
+        public int Id
+        {
+            get { return 1908; }
+        }
+        public void Invoke(Sessions.SessionComponent Session, ClientMessage Msg)
+        {
+            var Dictionary = Session.Room.Furniture;
+            uint item_id = 0;
+            foreach (var roomItems in Dictionary.Values.ToArray())
+            {
+                foreach (RoomItem item in roomItems.Where(items => items.GetBase().InteractionType == "dimmer"))
+                {
+                    item.Extradata = Session.Room.Moodlight.GenerateExtraData();
+                    item_id = item.Id;
+                }
+            }
+
+            Init(402);
+            var ite = new RoomItem(HarmonyEnvironment.dbManager.getOutput<System.Data.DataRow>("SELECT * FROM room_items WHERE id = '" + item_id + "'"));
+            ite.Serialize(Session.User._id, this);
+            Send(Session);
+        }
+    }
+}

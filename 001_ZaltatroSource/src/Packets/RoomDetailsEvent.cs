@@ -1,0 +1,44 @@
+using System;
+using System.Linq;
+using Zaltatro.Source.Messages;
+using Zaltatro.Source.Sessions;
+using Zaltatro.Source.Game.Rooms;
+using Zaltatro.Source.Modules;
+using MySql.Data.MySqlClient;
+
+
+namespace Zaltatro.Source.Packets
+{
+    class RoomDetailsEvent : ServerMessage, IMessageEvent
+    {
+        public int Id { get { return 2401; } }
+
+        public void Invoke(SessionComponent Session, ClientMessage Msg)
+        {
+            uint RoomId = Msg.getUInt32();
+
+            System.Data.DataRow dRow = HarmonyEnvironment.dbManager.getOutput<System.Data.DataRow>("SELECT * FROM rooms WHERE id = '" + RoomId + "'");
+
+            if (dRow == null)
+                return;
+
+            RoomData Room = RoomData.Parse(dRow);
+
+            Init(3335);
+
+            AppendUInt32(RoomId);
+            AppendInt32(0);
+            AppendBool(false);
+            AppendUInt32(HarmonyEnvironment.dbManager.getOutput<uint>("SELECT id FROM users WHERE username = '" + MySqlHelper.EscapeString(Room.Owner ?? string.Empty) + "'"));          // owner id
+            AppendStringWithBreak(Room.Owner);
+            AppendBool(true);
+            AppendStringWithBreak(Room.Caption);
+            AppendStringWithBreak(Room.Description);
+            AppendInt32(Room.Tags.Count());
+            foreach (string Tag in Room.Tags)
+                AppendStringWithBreak(Tag);
+            AppendBool(false);
+            Send(Session);
+        }
+    }
+}

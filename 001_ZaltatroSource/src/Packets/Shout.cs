@@ -1,0 +1,52 @@
+using System;
+
+using Zaltatro.Source.Game.Furniture;
+using Zaltatro.Source.Game.Rooms;
+using Zaltatro.Source.Messages;
+using Zaltatro.Source.Sessions;
+
+
+namespace Zaltatro.Source.Packets
+{
+	/// <summary>
+	/// Class Shout.
+	/// </summary>
+	class Shout : ServerMessage, IMessageEvent
+	{
+		/// <summary>
+		/// The Packet.
+		/// </summary>
+		public int Id
+		{
+			get
+			{
+				return 1189;
+			}
+		}
+
+		/// <summary>
+		/// Invoke
+		/// </summary>
+		/// <param name="Session">The Session.</param>
+		/// <param name="Msg">The Message.</param>
+		public void Invoke(SessionComponent Session, ClientMessage Msg)
+		{
+            var Message = Msg.getString();
+			int color = Msg.getInt32();
+
+			if (Message.StartsWith("b:") && Session.User._rank > 5)
+			{
+				color = 2;
+				Message = Message.Replace("b:", "");
+			}
+
+			if (Message.StartsWith("n:") && Session.User._rank > 5)
+			{
+				color = 1;
+				Message = Message.Replace("n:", "");
+			}
+
+			Session.RoomUser.Chat(color, Message, ChatType.SHOUT);
+		}
+    }
+}

@@ -1,0 +1,37 @@
+using Zaltatro.Source.Game.Furniture;
+using Zaltatro.Source.Game.Rooms;
+using Zaltatro.Source.Messages;
+using Zaltatro.Source.Sessions;
+
+namespace Zaltatro.Source.Packets
+{
+	/// <summary>
+	/// Class ShowSpeechBubble.
+	/// </summary>
+	class ShowSpeechBubble : ServerMessage, IMessageEvent
+	{
+		/// <summary>
+		/// The Packet.
+		/// </summary>
+		public int Id
+		{
+			get
+			{
+				return 2130;
+			}
+		}
+
+		/// <summary>
+		/// Invoke
+		/// </summary>
+		/// <param name="Session">Session</param>
+		/// <param name="Msg">Msg</param>
+		public void Invoke(SessionComponent Session, ClientMessage Msg)
+		{
+			Init(583);
+			AppendUInt32(Session.User._id);
+			AppendInt32(1);
+			Send(Session);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using ZaltatroCachedDatabase.IO.Schema;
+using ZaltatroCachedDatabase.IO.Schema.Mysql;
+using Zaltatro.Source.Game.Rooms;
+using Zaltatro.Source.Messages;
+using Zaltatro.Source.Sessions;
+
+
+namespace Zaltatro.Source.Packets
+{
+    class VoteRoom : ServerMessage, IMessageEvent
+	{
+		public int Id
+		{
+			get
+			{
+				return 2783;
+			}
+		}
+		
+		public void Invoke(SessionComponent Session, ClientMessage Msg)
+		{
+			int God = Msg.getInt32();
+
+			Session.Room.Score++;
+			Session.VotedRooms.Add(Session.Room.Id);
+			HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE rooms SET score = '" + Session.Room.Score + "' WHERE id = '" + Session.Room.Id + "'");
+
+			Init(1272);
+			AppendInt32(Session.Room.Score);
+			AppendBool((Session.Room.Owner == Session.User._username ? false : Session.VotedRooms.Contains(Session.Room.Id) ? false : true));
+			Send(Session);
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Zaltatro
+{
+    public enum ChatType
+    {
+        TALK,
+        SHOUT,
+        WHISPER
+    }
+}
