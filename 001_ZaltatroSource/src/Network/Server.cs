@@ -3,11 +3,9 @@ using System.Linq;
 using System.Threading;
 using System.Net.Sockets;
 using System.Net;
-using Zaltatro.Source.Net;
 using Zaltatro.Source.Sessions;
 using Zaltatro.Source.Packets;
 using Zaltatro.Source.Database;
-using VeldaTor;
 
 namespace Zaltatro.Source.Network
 {

@@ -1,4 +1,3 @@
-using Zaltatro.Source.Convertors;
 using Zaltatro.Source.Game.Furniture;
 using Zaltatro.Source.Game.Rooms;
 using Zaltatro.Source.Messages;
@@ -46,7 +45,7 @@ namespace Zaltatro.Source.Packets
                     * we stack it. This will be used as the
                     * new Z value
                     **/
-                    Z += Double.Parse(item.GetBase().StackHeight);
+                    Z += Double.Parse(i.GetBase().StackHeight);
                 }
                 HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE items SET z = '" + Z + "' WHERE id = '" + ItemID + "'");
                 item.Z = Z.ToString();

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using ZaltatroCachedDatabase.IO.Schema;
-using ZaltatroCachedDatabase.IO.Schema.Mysql;
 using Zaltatro.Source.Database;
 using Zaltatro.Source.Game.Furniture;
 using Zaltatro.Source.Messages;

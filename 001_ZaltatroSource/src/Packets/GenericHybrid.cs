@@ -4,14 +4,9 @@ using System.Linq;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Database;
 using Zaltatro.Source.Sessions;
-using Zaltatro.Source.Server;
 using Zaltatro.Source.Game.Rooms;
-using Zaltatro.Source.Game.Rooms.Items;
-using Zaltatro.Source.Game.Rooms.Model;
 using Zaltatro.Source.Configuration;
-using Zaltatro.Source.Game.Users.Models;
 using Zaltatro.Source.Virtual;
-using Zaltatro.Source.Game.Users.Profiles;
 using System.Data;
 
 namespace Zaltatro.Source.Packets

@@ -1,8 +1,6 @@
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
-using Zaltatro.Source.Game.Players;
 using Zaltatro.Source.Game.Rooms;
-using Zaltatro.Source.Server;
 
 
 namespace Zaltatro.Source.Packets

@@ -7,7 +7,6 @@ using System.Data;
 using System.Linq;
 using Zaltatro.Source.Virtual;
 using Zaltatro.Source.Configuration;
-using Zaltatro.Source.Server;
 using Zaltatro.Source.Game.Users;
 namespace Zaltatro.Source.Packets
 {

@@ -1,5 +1,4 @@
 using Zaltatro.Source.Messages;
-using Zaltatro.Source.Net;
 using System;
 using System.Collections.Generic;
 using System.Linq;

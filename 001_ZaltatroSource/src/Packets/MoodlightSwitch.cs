@@ -16,12 +16,14 @@ namespace Zaltatro.Source.Packets
         {
             var Dictionary = Session.Room.Furniture;
             uint item_id = 0;
+            Session.Room.Moodlight.Enabled = !Session.Room.Moodlight.Enabled;
             foreach (var roomItems in Dictionary.Values.ToArray())
             {
                 foreach (RoomItem item in roomItems.Where(items => items.GetBase().InteractionType == "dimmer"))
                 {
                     item.Extradata = Session.Room.Moodlight.GenerateExtraData();
                     item_id = item.Id;
+                    HarmonyEnvironment.dbManager.getOutput<System.Action>("UPDATE items SET extradata = @extradata WHERE id = @id", new MySql.Data.MySqlClient.MySqlParameter("@extradata", item.Extradata), new MySql.Data.MySqlClient.MySqlParameter("@id", item.Id));
                 }
             }
 

@@ -3,13 +3,12 @@ using System.Linq;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
 using Zaltatro.Source.Game.Rooms;
-using Zaltatro.Source.Modules;
 using MySql.Data.MySqlClient;
 
 
 namespace Zaltatro.Source.Packets
 {
-    class RoomDetailsEvent : ServerMessage, IMessageEvent
+    class RoomDetailsEvent : ServerMessage
     {
         public int Id { get { return 2401; } }
 

@@ -82,13 +82,12 @@ namespace Zaltatro.Source.Packets
               ", wallthickness = " + Data.WallThickness + " WHERE id = " + Data.Id);
             Session.Room = Data;
 
+            Init(1225);
+            AppendBool(false);
             Session.Room.Serialize(this);
             for (int i = 0; i < 4; i++) { AppendInt32(0); }
             AppendBool(true);
             Send(Session);
-
-            Init(1225);
-            AppendBool(false);
 
             Init(1810);
             AppendBool(Session.Room.AllowHidewall);

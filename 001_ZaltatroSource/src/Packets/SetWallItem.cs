@@ -8,7 +8,7 @@ using MySql.Data.MySqlClient;
 
 namespace Zaltatro.Source.Packets
 {
-    class SetWallItem : ServerMessage, IMessageEvent
+    class SetWallItem : ServerMessage
     {
         public int Id { get { return 3877; } }
 

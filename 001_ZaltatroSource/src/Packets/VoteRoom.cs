@@ -1,6 +1,4 @@
 using System;
-using ZaltatroCachedDatabase.IO.Schema;
-using ZaltatroCachedDatabase.IO.Schema.Mysql;
 using Zaltatro.Source.Game.Rooms;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;

@@ -164,6 +164,16 @@ namespace Zaltatro.Source.Game.Rooms
                 message.AppendInt32(1);
                 message.AppendUInt32(uid);
             }
+            else if (GetBase().Type == "i")
+            {
+                message.AppendStringWithBreak(this._id.ToString());
+                message.AppendInt32(GetBase().SpriteId);
+                message.AppendStringWithBreak(this._wallpos);
+                message.AppendStringWithBreak(this._extradata);
+                message.AppendInt32(-1);
+                message.AppendInt32(1);
+                message.AppendUInt32(uid);
+            }
 
         }
     }

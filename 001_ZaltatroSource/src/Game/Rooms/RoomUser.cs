@@ -39,8 +39,8 @@ namespace Zaltatro.Source.Game.Rooms
         }
 
         /// <summary>
-        /// Sends the update only to this session, not to the room. The leading 1 is the count of
-        /// the single entry that follows.
+        /// Sends the update to everyone in the room. The leading 1 is the count of the single entry
+        /// that follows.
         /// </summary>
         public void SerializeStatus(string Status)
         {
@@ -57,7 +57,7 @@ namespace Zaltatro.Source.Game.Rooms
             Message.AppendInt32(Session.RoomUser.Direction);
             Message.AppendStringWithBreak(Status);
 
-            Message.Send(Session);
+            Session.Room.SendToRoom(Message);
         }
 
         public bool RequestWalk = false;
@@ -112,10 +112,10 @@ namespace Zaltatro.Source.Game.Rooms
             if (Type == ChatType.WHISPER)
             {
                 // Whisper text is read as a username followed by the message. The first word names
-                // the recipient and only the second word is sent.
+                // the recipient and all that follows it is sent.
                 string[] Data = Talk.Split(' ');
                 string username = Data[0];
-                string Talk2 = Data[1];
+                string Talk2 = string.Join(" ", Data, 1, Data.Length - 1);
 
                 // The username is escaped before it goes into the query. A zero id or a recipient
                 // with no session ends the whisper with an alert.
@@ -157,8 +157,7 @@ namespace Zaltatro.Source.Game.Rooms
         }
 
         /// <summary>
-        /// Writes the avatar's entry for the room user list. The position sent is always the door
-        /// tile, not the current X and Y.
+        /// Writes the avatar's entry for the room user list, at its current X, Y and Z.
         /// </summary>
         public void Serialize(ServerMessage message)
         {
@@ -175,9 +174,9 @@ namespace Zaltatro.Source.Game.Rooms
             message.AppendStringWithBreak(user._motto);
             message.AppendStringWithBreak(user._look);
             message.AppendUInt32(user._id);
-            message.AppendInt32(Session.Room.Model.DoorX);
-            message.AppendInt32(Session.Room.Model.DoorY);
-            message.AppendStringWithBreak(Session.Room.Model.DoorZ.ToString());
+            message.AppendInt32(X);
+            message.AppendInt32(Y);
+            message.AppendStringWithBreak(Z);
             message.AppendInt32(0);
             message.AppendInt32(1);
             message.AppendStringWithBreak(user._gender);
@@ -189,7 +188,7 @@ namespace Zaltatro.Source.Game.Rooms
         }
 
         /// <summary>
-        /// Writes the current position and status, unlike Serialize, which uses the door tile.
+        /// Writes the current position and status.
         /// </summary>
         public void SerializeState(ServerMessage message)
         {

@@ -1,0 +1,91 @@
+using System;
+using System.Data;
+using System.IO;
+using Xunit;
+using GameClient;
+using Zaltatro.Source.Core;
+using Zaltatro.Source.Packets;
+
+namespace Zaltatro.Tests
+{
+    [Collection("Server")]
+    public class StartTests
+    {
+        private static int Count(string Table)
+        {
+            return HarmonyEnvironment.dbManager.getOutput<int>("SELECT COUNT(*) FROM " + Table);
+        }
+
+        [Fact]
+        public void StartedServerCachesRegistersAndAnswersALogin()
+        {
+            Assert.Equal(Count("catalog_pages_old"), HarmonyEnvironment.Game.ShopManager.Pages.Count);
+            Assert.Equal(Count("catalog_items"), HarmonyEnvironment.Game.ShopManager.Products.Count);
+            Assert.Equal(Count("navigator_publics"), HarmonyEnvironment.Game.NavigatorManager.Publics.Count);
+            Assert.Equal(Count("navigator_flatcats"), HarmonyEnvironment.Game.NavigatorManager.PrivateCategories.Count);
+            Assert.IsType<RoomInfo>(HarmonyEnvironment.getMessageEvent._msgEvents[2401]);
+            Assert.IsType<PlaceItem>(HarmonyEnvironment.getMessageEvent._msgEvents[3877]);
+
+            using (Connection Connection = Client.Login("ticket-start"))
+            {
+                Assert.True(HarmonyEnvironment.Sessions.ContainsKey(1));
+                Connection.Send(393, 1, "", 0);
+                Client.Expect(Connection, 2034);
+                Connection.Send(1760);
+                Client.Expect(Connection, 2774);
+                Connection.Send(1067);
+                Client.Expect(Connection, 2640);
+                Assert.Single(HarmonyEnvironment.Rooms[1]);
+            }
+
+            Assert.True(Client.Until(() => !HarmonyEnvironment.Sessions.ContainsKey(1) && HarmonyEnvironment.Rooms[1].Count == 0));
+        }
+
+        [Fact]
+        public void UnknownTicketRegistersNoSession()
+        {
+            using (Connection Connection = Client.Connect())
+            {
+                int Before = HarmonyEnvironment.Sessions.Count;
+                Connection.Send(3083, "no-such-ticket", 0);
+                Assert.Null(Connection.WaitFor(3401, 500));
+                Assert.Equal(Before, HarmonyEnvironment.Sessions.Count);
+            }
+        }
+
+        [Fact]
+        public void ConsoleCommandsAndBanner()
+        {
+            TextWriter Out = Console.Out;
+            TextReader In = Console.In;
+            StringWriter Written = new StringWriter();
+            try
+            {
+                using (Connection Connection = Client.Login("ticket-console"))
+                {
+                    Console.SetOut(Written);
+                    Logging.WriteBanner();
+                    ConsoleCommands.Commands["PRINTDATETIME"]();
+                    Console.SetIn(new StringReader("reload_catalog\nnot_a_command\n"));
+                    // Freeze reads commands until the input ends, where ReadLine gives null.
+                    Assert.Throws<NullReferenceException>(() => Logging.Freeze(true));
+
+                    byte[] Update = HarmonyEnvironment.CatalogUpdate.ToByteArray();
+                    Assert.NotNull(Connection.WaitFor((short)((Update[4] << 8) | Update[5]), Client.Timeout));
+                }
+            }
+            finally
+            {
+                Console.SetOut(Out);
+                Console.SetIn(In);
+            }
+
+            string Text = Written.ToString();
+            Assert.Contains("(v" + HarmonyEnvironment.Version + " dev", Text);
+            Assert.Contains("(Zaltatro Source)", Text);
+            Assert.Contains(DateTime.Now.Date.ToString(), Text);
+            Assert.Contains("No such command not_a_command", Text);
+            Assert.Contains("Cached", Text);
+        }
+    }
+}
