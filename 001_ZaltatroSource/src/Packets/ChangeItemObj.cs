@@ -47,9 +47,9 @@ namespace Zaltatro.Source.Packets
                     **/
                     Z += Double.Parse(i.GetBase().StackHeight);
                 }
-                HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE items SET z = '" + Z + "' WHERE id = '" + ItemID + "'");
-                item.Z = Z.ToString();
             }
+            HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE items SET z = '" + Z + "' WHERE id = '" + ItemID + "'");
+            item.Z = Z.ToString();
             item.Rot = Rot;
             HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE items SET x = '" + X + "', y = '" + Y + "', rot = '" + Rot + "' WHERE id = '" + ItemID + "'");
             if(Session.Room.Furniture.ContainsKey(new KeyValuePair<int, int>(X, Y)))

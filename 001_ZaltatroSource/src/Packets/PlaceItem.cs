@@ -101,8 +101,6 @@ namespace Zaltatro.Source.Packets
                     z += double.Parse(Session.Room.Furniture[new KeyValuePair<int, int>(x, y)][Session.Room.Furniture[new KeyValuePair<int, int>(x, y)].Count - 1].GetBase().StackHeight);
                     HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE items SET z = '" + z.ToString() + "' WHERE id = '" + itm_id + "'");
                     item.Z = z.ToString();
-
-                    Session.Room.Furniture[new KeyValuePair<int, int>(x, y)].Add(item);
                 }
 
                 if (!Session.Room.Furniture.ContainsKey(new KeyValuePair<int, int>(x, y)))

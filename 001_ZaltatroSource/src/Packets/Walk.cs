@@ -62,8 +62,7 @@ namespace Zaltatro.Source.Packets
 			Session.RoomUser.GoalY = command2;
 			Session.RoomUser.RequestWalk = true;
 
-			this.Session = Session;
-			var t = new Thread(new ThreadStart(MoveTo));
+			var t = new Thread(new ThreadStart(new Walk { Session = Session }.MoveTo));
 			t.Start();
 		}
 
