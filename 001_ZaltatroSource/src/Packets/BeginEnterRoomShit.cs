@@ -16,7 +16,7 @@ namespace Zaltatro.Source.Packets
             string pw = Msg.getString();
             int rating = Msg.getInt32();
 
-            if (Session.Room != null) { HarmonyEnvironment.Rooms[Session.Room.Id].Remove(Session); }
+            if (Session.Room != null && HarmonyEnvironment.Rooms.ContainsKey(Session.Room.Id)) { HarmonyEnvironment.Rooms[Session.Room.Id].Remove(Session); }
 
             Session.Room = HarmonyEnvironment.Game.NavigatorManager.GetRoomsById(room_id);
 

@@ -4,6 +4,7 @@ using MySql.Data.MySqlClient;
 using HabboEvents;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Game.Rooms;
+using Zaltatro.Source.Sessions;
 
 namespace Zaltatro.Source.Game.Navigator
 {
@@ -41,8 +42,14 @@ namespace Zaltatro.Source.Game.Navigator
             Logging.PrintLog("Cached {0} Private Categories!", PrivateCategories.Count);
         }
 
+        /// <summary>
+        /// The room that sessions are in already, so that they share one; else its row.
+        /// </summary>
         public RoomData GetRoomsById(uint Id)
         {
+            List<SessionComponent> Sessions;
+            if (HarmonyEnvironment.Rooms.TryGetValue(Id, out Sessions) && Sessions.Count > 0)
+                return Sessions[0].Room;
             return RoomData.Parse(HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM rooms WHERE id = @id", new MySqlParameter("@id", Id)));
         }
 
