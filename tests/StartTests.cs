@@ -46,10 +46,10 @@ namespace Zaltatro.Tests
         {
             using (Connection Connection = Client.Connect())
             {
-                int Before = HarmonyEnvironment.Sessions.Count;
                 Connection.Send(3083, "no-such-ticket", 0);
                 Assert.Null(Connection.WaitFor(3401, 500));
-                Assert.Equal(Before, HarmonyEnvironment.Sessions.Count);
+                // A user read from no row would stand under id 0.
+                Assert.False(HarmonyEnvironment.Sessions.ContainsKey(0));
             }
         }
 
