@@ -1,21 +1,13 @@
-using System;
 using System.Security.Cryptography;
 using NumericBigInteger = System.Numerics.BigInteger;
 
 namespace HabboCodificación
 {
+    /// <summary>
+    /// A Diffie-Hellman key pair over a random 128-bit prime and generator of its own.
+    /// </summary>
     public class DiffieHellman
     {
-        private const int PrimeBits = 128;
-        private const int PrivateKeyBits = 128;
-        private const int MillerRabinRounds = 20;
-
-        private static readonly int[] SmallPrimes = new int[]
-        {
-            3, 5, 7, 11, 13, 17, 19, 23, 29, 31, 37, 41, 43, 47, 53, 59, 61, 67, 71, 73, 79, 83, 89, 97,
-            101, 103, 107, 109, 113, 127, 131, 137, 139, 149, 151, 157, 163, 167, 173, 179, 181, 191, 193, 197, 199
-        };
-
         private readonly BigInteger privateKey;
 
         public BigInteger Prime { get; private set; }
@@ -26,112 +18,49 @@ namespace HabboCodificación
 
         public DiffieHellman()
         {
-            NumericBigInteger prime = GenerateProbablePrime(PrimeBits);
-            NumericBigInteger generator = RandomInRange(new NumericBigInteger(2), prime);
-
-            NumericBigInteger key;
+            NumericBigInteger prime;
             do
             {
-                key = RandomBits(PrivateKeyBits);
+                prime = RandomBelow(NumericBigInteger.One << 127) | (NumericBigInteger.One << 127) | NumericBigInteger.One;
             }
-            while (key < 2);
+            while (!IsProbablePrime(prime));
 
             this.Prime = new BigInteger(prime);
-            this.Generator = new BigInteger(generator);
-            this.privateKey = new BigInteger(key);
-            this.PublicKey = new BigInteger(NumericBigInteger.ModPow(generator, key, prime));
+            this.Generator = new BigInteger(2 + RandomBelow(prime - 2));
+            this.privateKey = new BigInteger(2 + RandomBelow(prime - 3));
+            this.PublicKey = this.Generator.ModPow(this.privateKey, this.Prime);
         }
 
         public static string GenerateRandomHexString(int length)
         {
-            if (length < 0)
-            {
-                throw new ArgumentOutOfRangeException("length");
-            }
             return RandomNumberGenerator.GetHexString(length, true);
         }
 
         public BigInteger CalculateSharedKey(BigInteger otherPublicKey)
         {
-            if (otherPublicKey == null)
-            {
-                throw new ArgumentNullException("otherPublicKey");
-            }
             return otherPublicKey.ModPow(this.privateKey, this.Prime);
         }
 
-        private static NumericBigInteger RandomBits(int bits)
+        /// <summary>
+        /// A random number from 0 up to, not including, the limit.
+        /// </summary>
+        private static NumericBigInteger RandomBelow(NumericBigInteger limit)
         {
-            int byteCount = (bits + 7) / 8;
-            byte[] bytes = RandomNumberGenerator.GetBytes(byteCount);
-            int excess = byteCount * 8 - bits;
-            if (excess > 0)
-            {
-                bytes[0] &= (byte)(0xFF >> excess);
-            }
-            return new NumericBigInteger(bytes, true, true);
-        }
-
-        // Uniform random value in [min, max).
-        private static NumericBigInteger RandomInRange(NumericBigInteger min, NumericBigInteger max)
-        {
-            NumericBigInteger range = max - min;
-            if (range.Sign <= 0)
-            {
-                throw new ArgumentException("Empty range.");
-            }
-            int bits = (int)range.GetBitLength();
             NumericBigInteger value;
             do
             {
-                value = RandomBits(bits);
+                value = new NumericBigInteger(RandomNumberGenerator.GetBytes(limit.GetByteCount(true)), true, true);
             }
-            while (value >= range);
-            return min + value;
+            while (value >= limit);
+            return value;
         }
 
-        private static NumericBigInteger GenerateProbablePrime(int bits)
+        /// <summary>
+        /// Miller-Rabin, 20 rounds, for odd numbers above 3.
+        /// </summary>
+        private static bool IsProbablePrime(NumericBigInteger n)
         {
-            while (true)
-            {
-                NumericBigInteger candidate = RandomBits(bits);
-                candidate |= NumericBigInteger.One << (bits - 1);
-                candidate |= NumericBigInteger.One;
-                if (IsProbablePrime(candidate, MillerRabinRounds))
-                {
-                    return candidate;
-                }
-            }
-        }
-
-        private static bool IsProbablePrime(NumericBigInteger n, int rounds)
-        {
-            if (n < 2)
-            {
-                return false;
-            }
-            if (n == 2)
-            {
-                return true;
-            }
-            if (n.IsEven)
-            {
-                return false;
-            }
-            foreach (int p in SmallPrimes)
-            {
-                if (n == p)
-                {
-                    return true;
-                }
-                if (n % p == 0)
-                {
-                    return false;
-                }
-            }
-
-            NumericBigInteger nMinusOne = n - 1;
-            NumericBigInteger d = nMinusOne;
+            NumericBigInteger d = n - 1;
             int s = 0;
             while (d.IsEven)
             {
@@ -139,29 +68,18 @@ namespace HabboCodificación
                 s++;
             }
 
-            for (int round = 0; round < rounds; round++)
+            for (int round = 0; round < 20; round++)
             {
-                NumericBigInteger a = RandomInRange(new NumericBigInteger(2), nMinusOne);
-                NumericBigInteger x = NumericBigInteger.ModPow(a, d, n);
-                if (x.IsOne || x == nMinusOne)
+                NumericBigInteger x = NumericBigInteger.ModPow(2 + RandomBelow(n - 3), d, n);
+                if (x == 1)
                 {
                     continue;
                 }
-                bool composite = true;
-                for (int r = 1; r < s; r++)
+                for (int r = 1; r < s && x != n - 1; r++)
                 {
                     x = NumericBigInteger.ModPow(x, 2, n);
-                    if (x == nMinusOne)
-                    {
-                        composite = false;
-                        break;
-                    }
-                    if (x.IsOne)
-                    {
-                        break;
-                    }
                 }
-                if (composite)
+                if (x != n - 1)
                 {
                     return false;
                 }
