@@ -2,10 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using MySql.Data.MySqlClient;
 using Xunit;
 using GameClient;
 using Zaltatro.Source.Configuration;
+using Zaltatro.Source.Database;
 using Zaltatro.Source.Messages;
 
 namespace Zaltatro.Tests
@@ -20,26 +20,12 @@ namespace Zaltatro.Tests
 
         public ServerFixture()
         {
-            ConfigurationData Configuration = new ConfigurationData(Path.Combine(AppContext.BaseDirectory, Settings));
-            MySqlConnectionStringBuilder Builder = new MySqlConnectionStringBuilder
+            DatabaseManager Database = new DatabaseManager(new ConfigurationData(Path.Combine(AppContext.BaseDirectory, Settings)));
+            string[] Files = new[] { Path.Combine(AppContext.BaseDirectory, "database.sql") }
+                .Concat(Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "*.sql").OrderBy(f => f)).ToArray();
+            foreach (string File in Files)
             {
-                Server = Configuration["db.host"],
-                Port = uint.Parse(Configuration["db.port"]),
-                UserID = Configuration["db.user"],
-                Password = Configuration["db.password"],
-                Database = Configuration["db.name"],
-                SslMode = MySqlSslMode.Disabled
-            };
-
-            using (MySqlConnection Connection = new MySqlConnection(Builder.ConnectionString))
-            {
-                Connection.Open();
-                string[] Files = new[] { Path.Combine(AppContext.BaseDirectory, "database.sql") }
-                    .Concat(Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "*.sql").OrderBy(f => f)).ToArray();
-                foreach (string File in Files)
-                {
-                    new MySqlCommand(System.IO.File.ReadAllText(File), Connection).ExecuteNonQuery();
-                }
+                Database.getOutput<Action>(System.IO.File.ReadAllText(File));
             }
 
             HarmonyEnvironment.Initialize(Settings);

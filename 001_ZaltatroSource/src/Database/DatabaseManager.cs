@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using MySql.Data.MySqlClient;
+using Zaltatro.Source.Configuration;
 
 namespace Zaltatro.Source.Database
 {
@@ -12,15 +13,19 @@ namespace Zaltatro.Source.Database
     {
         private readonly string ConnectionString;
 
-        public DatabaseManager(string Host, uint Port, string User, string Password, string Database)
+        /// <summary>
+        /// Reaches the database that the settings' db.host, db.port, db.user, db.password and
+        /// db.name name.
+        /// </summary>
+        public DatabaseManager(ConfigurationData Configuration)
         {
             this.ConnectionString = new MySqlConnectionStringBuilder
             {
-                Server = Host,
-                Port = Port,
-                UserID = User,
-                Password = Password,
-                Database = Database,
+                Server = Configuration["db.host"],
+                Port = uint.Parse(Configuration["db.port"]),
+                UserID = Configuration["db.user"],
+                Password = Configuration["db.password"],
+                Database = Configuration["db.name"],
                 SslMode = MySqlSslMode.Disabled,
                 CharacterSet = "utf8mb4"
             }.ConnectionString;
@@ -29,7 +34,7 @@ namespace Zaltatro.Source.Database
             {
                 Connection.Open();
             }
-            Logging.PrintLog("Initialized DatabaseManager on {0}@{1}", User, Host);
+            Logging.PrintLog("Initialized DatabaseManager on {0}@{1}", Configuration["db.user"], Configuration["db.host"]);
         }
 
         /// <summary>

@@ -95,6 +95,14 @@ namespace Zaltatro.Source.Sessions
             }
         }
 
+        /// <summary>
+        /// The text formatted with its arguments; without arguments it stays as it is.
+        /// </summary>
+        private static string Format(string Text, object[] Args)
+        {
+            return Args.Length > 0 ? string.Format(Text, Args) : Text;
+        }
+
         private void Disconnect()
         {
             Client.Close();
@@ -134,7 +142,7 @@ namespace Zaltatro.Source.Sessions
         public void sendAlert(string Text, string Link = "", params object[] Args)
         {
             ServerMessage Message = new ServerMessage(Composers.Alert);
-            Message.AppendStringWithBreak(Args.Length > 0 ? string.Format(Text, Args) : Text);
+            Message.AppendStringWithBreak(Format(Text, Args));
             Message.AppendStringWithBreak(Link);
             SendPacket(Message);
         }
@@ -143,7 +151,7 @@ namespace Zaltatro.Source.Sessions
         {
             ServerMessage Message = new ServerMessage(Composers.MessageOfTheDay);
             Message.AppendInt32(1);
-            Message.AppendStringWithBreak(Args.Length > 0 ? string.Format(Text, Args) : Text);
+            Message.AppendStringWithBreak(Format(Text, Args));
             SendPacket(Message);
         }
         #endregion

@@ -58,7 +58,7 @@ namespace Zaltatro
         public static void Initialize(string SettingsFile = "zaltatro.conf")
         {
             Configuration = new ConfigurationData(Path.Combine(AppContext.BaseDirectory, SettingsFile));
-            dbManager = new DatabaseManager(Configuration["db.host"], uint.Parse(Configuration["db.port"]), Configuration["db.user"], Configuration["db.password"], Configuration["db.name"]);
+            dbManager = new DatabaseManager(Configuration);
             Game = new Source.Game.Game();
             getChatCommands = new ChatCommands();
             getMessageEvent = new MessageEvent();
