@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 using GameClient;
+using Zaltatro.Source.Game.Rooms.Pathfinder;
 using Zaltatro.Source.Messages;
 
 namespace Zaltatro.Tests
@@ -118,6 +119,15 @@ namespace Zaltatro.Tests
         }
 
         [Fact]
+        public void RotationPointsToEachOfTheEightNeighbours()
+        {
+            Rotation Rotation = new Rotation();
+            int[] Around = { 7, 0, 1, 6, 0, 2, 5, 4, 3 };
+            for (int i = 0; i < 9; i++)
+                Assert.Equal(Around[i], Rotation.Calculate(1, 1, i % 3, i / 3));
+        }
+
+        [Fact]
         public void FurnitureIsPlacedOnFloorAndWallAndSwitched()
         {
             using (Connection Decorator = Enter("ticket-decorator", 401))
@@ -211,20 +221,35 @@ namespace Zaltatro.Tests
             }
         }
 
+        // Enters a room and reads its floor items: the user, one item's fields and its own Types, the owner.
+        private static string Floor(Connection Connection, int Room, string Types)
+        {
+            Connection.Send(393, Room, "", 0);
+            Connection.Send(1067);
+            return Read(Connection, 3667, "iisi" + "iiiiis" + Types + "iii");
+        }
+
         [Fact]
         public void GuildFurniShowsItsGroupAndTheOwnerWithoutMembershipIsAdmin()
         {
             using (Connection Owner = Client.Login("ticket-guildowner"))
             {
-                Owner.Send(393, 405, "", 0);
-                Owner.Send(1067);
-                Assert.Equal("1|46|guildowner|1|421|4008|3|3|2|0.0|0|2|5|0|400|b05|242424|ffffff|-1|1|46",
-                    Read(Owner, 3667, "iisi" + "iiiiis" + "iii" + "sssss" + "iii"));
+                Assert.Equal("1|46|guildowner|1|421|4008|3|3|2|0.0|0|2|5|0|400|b05|242424|ffffff|-1|1|46", Floor(Owner, 405, "iiisssss"));
 
                 Owner.Send(3405, 499, false); // no such group: no answer
                 Owner.Send(3405, 401, false);
                 Assert.Equal("401|True|0|Owned||b0101|1|guildowner|1|0|False|feb|True|False|guildowner|False|False|0",
                     Read(Owner, 1681, "ibisssisiibsbbsbbi"));
+            }
+        }
+
+        [Fact]
+        public void GiftShowsItsColoursMessageAndPurchaser()
+        {
+            using (Connection Stroller = Client.Login("ticket-stroller"))
+            {
+                Assert.Equal("1|42|stroller|1|422|4010|4|4|0|0.0|3007|1|6|EXTRA_PARAM||MESSAGE|for you|PURCHASER_NAME|watcher|PURCHASER_FIGURE|hd-190-2|PRODUCT_CODE||state|0|-1|1|42",
+                    Floor(Stroller, 406, "iii" + new string('s', 12)));
             }
         }
 

@@ -289,6 +289,13 @@ namespace Zaltatro.Tests
         }
 
         [Fact]
+        public void EmotionIsTheFirstGroupWhoseSmileyTheTextHolds()
+        {
+            string[] Texts = { "hi", "so XD", ">:( grr", "oh :o", "<:o", "sad =[" };
+            Assert.Equal(new[] { 0, 1, 2, 3, 1, 4 }, Texts.Select(Zaltatro.Source.Core.ChatEmotion.getEmotionNumber));
+        }
+
+        [Fact]
         public void StaffColoursAndWhispersToTheNamedUserOnly()
         {
             using (Connection Staff = Login(36, 306))
