@@ -3,7 +3,9 @@ using System.Data;
 using System.IO;
 using Xunit;
 using GameClient;
+using HabboEvents;
 using Zaltatro.Source.Core;
+using Zaltatro.Source.Messages;
 using Zaltatro.Source.Packets;
 
 namespace Zaltatro.Tests
@@ -50,6 +52,21 @@ namespace Zaltatro.Tests
                 Assert.Null(Connection.WaitFor(3401, 500));
                 // A user read from no row would stand under id 0.
                 Assert.False(HarmonyEnvironment.Sessions.ContainsKey(0));
+            }
+        }
+
+        // The stand-in client names what it sends and receives by the ids library.
+        [Fact]
+        public void IdsLibraryNamesTheMessagesTheServerAnswers()
+        {
+            using (Connection Connection = Client.Connect())
+            {
+                Connection.Send(Events.AuthenticateSso, "ticket-named", 0);
+                Client.Expect(Connection, Composers.AuthenticationOk);
+                Connection.Send(Events.UserObject);
+                ClientMessage Reply = Client.Expect(Connection, Composers.UserObject);
+                Assert.Equal(4, Reply.getInt32());
+                Assert.Equal("named", Reply.getString());
             }
         }
 
