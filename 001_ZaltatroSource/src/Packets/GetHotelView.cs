@@ -92,13 +92,7 @@ namespace Zaltatro.Source.Packets
             Init(221);
             AppendStringWithBreak(Session.User._credits + ".0");
             Send(Session);
-            Init(3817); ///Activity Points
-            AppendInt32(2);
-            AppendInt32(0);
-            AppendInt32(Session.User._activityPoints);
-            AppendInt32(105);
-            AppendInt32(Session.User._crystals);
-            Send(Session);
+            Session.SendPacket(Session.User.UpdatePixels(0)); ///Activity Points
         }
     }
 

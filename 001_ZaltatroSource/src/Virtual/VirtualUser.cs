@@ -64,7 +64,8 @@ namespace Zaltatro.Source.Virtual
         }
 
         /// <summary>
-        /// The pixel balance as GetPurse writes it; the caller has already applied the change.
+        /// The pixel balance (3817), which GetPurse sends too; the caller has already applied the
+        /// change.
         /// </summary>
         public ServerMessage UpdatePixels(int Change)
         {
