@@ -18,6 +18,7 @@ namespace Zaltatro.Source.Game.Rooms
         private string _extradata;
         private string _wallpos;
         private Moodlight _moodlight;
+        private BaseFurniture _base;
 
         public uint Id
         {
@@ -86,9 +87,12 @@ namespace Zaltatro.Source.Game.Rooms
             }
         }
 
+        /// <summary>
+        /// The furniture row, read once: Serialize and the handlers ask for it field by field.
+        /// </summary>
         public BaseFurniture GetBase()
         {
-            return new BaseFurniture().Parse(_baseitem);
+            return _base ?? (_base = new BaseFurniture().Parse(_baseitem));
         }
 
         public void Serialize(uint uid, ServerMessage message)
