@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Net.Sockets;
 using System.Text;
+using HabboCodificación;
 
 namespace GameClient
 {
@@ -45,13 +46,12 @@ namespace GameClient
             {
                 if (value is int)
                 {
-                    body.AddRange(Int((int)value));
+                    body.AddRange(HabboEncoding.EncodeInt32((int)value));
                 }
                 else if (value is string)
                 {
                     byte[] text = Encoding.UTF8.GetBytes((string)value);
-                    body.Add((byte)(text.Length >> 8));
-                    body.Add((byte)text.Length);
+                    body.AddRange(HabboEncoding.EncodeInt16((short)text.Length));
                     body.AddRange(text);
                 }
                 else if (value is bool)
@@ -63,9 +63,8 @@ namespace GameClient
                     throw new ArgumentException("an int, a string or a bool, not " + value);
                 }
             }
-            List<byte> frame = new List<byte>(Int(2 + body.Count));
-            frame.Add((byte)(header >> 8));
-            frame.Add((byte)header);
+            List<byte> frame = new List<byte>(HabboEncoding.EncodeInt32(2 + body.Count));
+            frame.AddRange(HabboEncoding.EncodeInt16(header));
             frame.AddRange(body);
             return frame.ToArray();
         }
@@ -91,10 +90,10 @@ namespace GameClient
             {
                 if (Buffer.Count >= 6)
                 {
-                    int length = (Buffer[0] << 24) | (Buffer[1] << 16) | (Buffer[2] << 8) | Buffer[3];
+                    int length = HabboEncoding.DecodeInt32(Buffer.GetRange(0, 4).ToArray());
                     if (Buffer.Count >= 4 + length)
                     {
-                        Message message = new Message { Header = (short)((Buffer[4] << 8) | Buffer[5]), Body = Buffer.GetRange(6, length - 2).ToArray() };
+                        Message message = new Message { Header = (short)HabboEncoding.DecodeInt16(Buffer.GetRange(4, 2).ToArray()), Body = Buffer.GetRange(6, length - 2).ToArray() };
                         Buffer.RemoveRange(0, 4 + length);
                         return message;
                     }
@@ -130,11 +129,6 @@ namespace GameClient
         public void Dispose()
         {
             Client.Dispose();
-        }
-
-        private static byte[] Int(int value)
-        {
-            return new byte[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
         }
     }
 }
