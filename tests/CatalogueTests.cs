@@ -14,7 +14,7 @@ namespace Zaltatro.Tests
 
         private static int Count(string Query)
         {
-            return HarmonyEnvironment.dbManager.getOutput<int>("SELECT " + Query);
+            return Client.Db<int>("SELECT " + Query);
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace Zaltatro.Tests
                     Added.Add(New.getInt32());
                 }
 
-                DataTable Items = HarmonyEnvironment.dbManager.getOutput<DataTable>("SELECT id FROM items WHERE userid = 22 AND baseid = 200 AND roomid = 0 ORDER BY id");
+                DataTable Items = Client.Db<DataTable>("SELECT id FROM items WHERE userid = 22 AND baseid = 200 AND roomid = 0 ORDER BY id");
                 Assert.Equal(Added, Items.Rows.Cast<DataRow>().Select(r => (int)(uint)r["id"]));
                 Assert.Equal(90, Count("credits FROM users WHERE id = 22"));
                 Assert.Equal(45, Count("activity_points FROM users WHERE id = 22"));
@@ -179,7 +179,7 @@ namespace Zaltatro.Tests
                 ClientMessage New = Client.Expect(Connection, 753);
                 Assert.Equal(new[] { 1, 3, 1, (int)Id }, new[] { New.getInt32(), New.getInt32(), New.getInt32(), New.getInt32() });
                 Assert.Equal(Id, Client.Expect(Connection, 3827).getUInt32());
-                DataRow Pet = HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM user_pets WHERE user_id = 24");
+                DataRow Pet = Client.Db<DataRow>("SELECT * FROM user_pets WHERE user_id = 24");
                 Assert.Equal(new object[] { Id, 0u, "Rex", "4", "ffffff", 3u }, new[] { Pet["id"], Pet["room_id"], Pet["name"], Pet["race"], Pet["color"], Pet["type"] });
 
                 Connection.Send(474, 201, 202, "Rex", 1);

@@ -11,11 +11,6 @@ namespace Zaltatro.Tests
     [Collection("Server")]
     public class PlayTests
     {
-        private static string Db(string Query)
-        {
-            return HarmonyEnvironment.dbManager.getOutput<string>(Query);
-        }
-
         // The fields of a reply ('i' int, 's' string, 'b' bool) joined with '|'.
         private static string Fields(ClientMessage Message, string Types)
         {
@@ -134,20 +129,20 @@ namespace Zaltatro.Tests
             {
                 Decorator.Send(3877, "410 3 3 2");
                 Assert.Equal("410|4009|3|3|2|0.0|0|0||-1|1|44|decorator", Read(Decorator, 3463, "iiiiisiisiiis"));
-                Assert.Equal("401 3 3 2", Db("SELECT CONCAT_WS(' ', roomid, x, y, rot) FROM items WHERE id = 410"));
+                Assert.Equal("401 3 3 2", Client.Db<string>("SELECT CONCAT_WS(' ', roomid, x, y, rot) FROM items WHERE id = 410"));
                 Decorator.Send(3117, 410);
                 Assert.Equal("410|0|0", Read(Decorator, 3423, "sis"));
                 Decorator.Send(3117, 410);
                 Assert.Equal("410|0|1", Read(Decorator, 3423, "sis"));
-                Assert.Equal("1", Db("SELECT extradata FROM items WHERE id = 410"));
+                Assert.Equal("1", Client.Db<string>("SELECT extradata FROM items WHERE id = 410"));
 
                 Decorator.Send(3877, "411 :w=1,2 l=3,4 r");
                 Assert.Equal("411|4003|:w=1,2 l=3,4 r||-1|1|44|decorator", Read(Decorator, 2755, "sissiiis"));
 
                 Decorator.Send(3877, "412 :w=0,0 l=0,0 l");
                 Assert.Equal("wallpaper|201", Read(Decorator, 1899, "ss"));
-                Assert.Equal("201", Db("SELECT wallpaper FROM rooms WHERE id = 401"));
-                Assert.Null(Db("SELECT id FROM items WHERE id = 412"));
+                Assert.Equal("201", Client.Db<string>("SELECT wallpaper FROM rooms WHERE id = 401"));
+                Assert.Null(Client.Db<string>("SELECT id FROM items WHERE id = 412"));
             }
         }
 
@@ -160,10 +155,10 @@ namespace Zaltatro.Tests
                 Assert.Equal("416|4002|5|5|0|1", Read(Decorator, 3463, "iiiiis"));
                 Decorator.Send(1481, 415, 5, 5, 4); // the lamp onto both
                 Assert.Equal("415|4009|5|5|4|1.5", Read(Decorator, 2204, "iiiiis"));
-                Assert.Equal("5 5 4 1.5", Db("SELECT CONCAT_WS(' ', x, y, rot, z) FROM items WHERE id = 415"));
+                Assert.Equal("5 5 4 1.5", Client.Db<string>("SELECT CONCAT_WS(' ', x, y, rot, z) FROM items WHERE id = 415"));
                 Decorator.Send(1481, 415, 7, 7, 0); // down onto the floor
                 Assert.Equal("415|4009|7|7|0|0", Read(Decorator, 2204, "iiiiis"));
-                Assert.Equal("0", Db("SELECT z FROM items WHERE id = 415"));
+                Assert.Equal("0", Client.Db<string>("SELECT z FROM items WHERE id = 415"));
             }
         }
 
@@ -174,13 +169,13 @@ namespace Zaltatro.Tests
             {
                 Decorator.Send(3383, 418);
                 Assert.Equal("418|FFFF33 ", Read(Decorator, 1397, "ss"));
-                Assert.Equal("FFFF33 ", Db("SELECT extradata FROM items WHERE id = 418"));
+                Assert.Equal("FFFF33 ", Client.Db<string>("SELECT extradata FROM items WHERE id = 418"));
                 Decorator.Send(156, 418, "9CCEFF", "it's");
                 Assert.Equal("418|4005|:w=1,1 l=1,1 r|9CCEFF it's|-1|1|44", Read(Decorator, 402, "sissiii"));
 
                 Decorator.Send(1332, 417, ":w=2,3 l=4,5 r");
                 Assert.Equal("417|4005|:w=2,3 l=4,5 r||-1|1|44|decorator", Read(Decorator, 2755, "sissiiis"));
-                Assert.Equal("404", Db("SELECT roomid FROM items WHERE id = 417"));
+                Assert.Equal("404", Client.Db<string>("SELECT roomid FROM items WHERE id = 417"));
             }
         }
 
@@ -193,16 +188,16 @@ namespace Zaltatro.Tests
                 Assert.Equal("419|4006|:w=2,1 l=1,1 r|-1", Read(Decorator, 402, "siss"));
                 string Spun = Read(Decorator, 402, "siss").Split('|')[3];
                 Assert.Matches("^[0-9]$", Spun);
-                Assert.Equal(Spun, Db("SELECT extradata FROM items WHERE id = 419"));
+                Assert.Equal(Spun, Client.Db<string>("SELECT extradata FROM items WHERE id = 419"));
 
                 Decorator.Send(1340);
                 Assert.Equal("2|1|1|1|#FF0000|200|2|2|#00FF00|100", Read(Decorator, 1433, "iiiisiiisi"));
                 Decorator.Send(1908);
                 Assert.Equal("420|4007|:w=3,1 l=1,1 r|2,1,1,#FF0000,200|-1|1|44", Read(Decorator, 402, "sissiii"));
-                Assert.Equal("2,1,1,#FF0000,200", Db("SELECT extradata FROM items WHERE id = 420"));
+                Assert.Equal("2,1,1,#FF0000,200", Client.Db<string>("SELECT extradata FROM items WHERE id = 420"));
                 Decorator.Send(1908);
                 Client.Expect(Decorator, 402);
-                Assert.Equal("1,1,1,#FF0000,200", Db("SELECT extradata FROM items WHERE id = 420"));
+                Assert.Equal("1,1,1,#FF0000,200", Client.Db<string>("SELECT extradata FROM items WHERE id = 420"));
             }
         }
 
@@ -284,7 +279,7 @@ namespace Zaltatro.Tests
             using (Connection Cautioned = Client.Login("ticket-cautioned"))
             using (Connection Moderator = Client.Login("ticket-moderator"))
             {
-                HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE user_info SET reg_timestamp = UNIX_TIMESTAMP() - 5430, login_timestamp = UNIX_TIMESTAMP() - 30 WHERE user_id = 49");
+                Client.Db<Action>("UPDATE user_info SET reg_timestamp = UNIX_TIMESTAMP() - 5430, login_timestamp = UNIX_TIMESTAMP() - 30 WHERE user_id = 49");
                 Moderator.Send(287, 49);
                 Assert.Equal("49|cautioned||91|1|True|1|2|3|4|be good|0|0|c@play.test", Read(Moderator, 721, "issiibiiiisiis"));
                 Moderator.Send(2401, 400);

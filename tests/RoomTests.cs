@@ -21,11 +21,6 @@ namespace Zaltatro.Tests
             Assert.True(Client.Until(() => Enumerable.Range(30, 10).All(Id => !HarmonyEnvironment.Sessions.ContainsKey((uint)Id))));
         }
 
-        private static T Db<T>(string Sql)
-        {
-            return HarmonyEnvironment.dbManager.getOutput<T>(Sql);
-        }
-
         private static object[] Read(ClientMessage Reply, string Types)
         {
             return Types.Select(t => t == 'i' ? Reply.getInt32() : t == 'u' ? Reply.getUInt32() : t == 's' ? Reply.getString() : (object)Reply.getBool()).ToArray();
@@ -110,7 +105,7 @@ namespace Zaltatro.Tests
                 Assert.Equal(new uint[] { 301, 300 }, Ids(Rooms(Nav, 1, "300")));
                 Nav.Send(1050, "-1");
                 uint[] All = Ids(Rooms(Nav, 1, "-1"));
-                Assert.Equal(Math.Min(50, Db<int>("SELECT COUNT(*) FROM rooms WHERE roomtype = 'private'")), All.Length);
+                Assert.Equal(Math.Min(50, Client.Db<int>("SELECT COUNT(*) FROM rooms WHERE roomtype = 'private'")), All.Length);
                 Assert.DoesNotContain(301u, All);
 
                 Nav.Send(2598, "zaltagtwo");
@@ -145,11 +140,11 @@ namespace Zaltatro.Tests
                 Maker.Send(3913, "Zalcreated", "model_a");
                 object[] Created = Expect(Maker, 521, "us");
                 Assert.Equal("Zalcreated", Created[1]);
-                Assert.Equal("Zalcreated|model_a|rooms_voter", Db<string>("SELECT CONCAT_WS('|', caption, model_name, owner) FROM rooms WHERE id = " + Created[0]));
+                Assert.Equal("Zalcreated|model_a|rooms_voter", Client.Db<string>("SELECT CONCAT_WS('|', caption, model_name, owner) FROM rooms WHERE id = " + Created[0]));
 
                 Maker.Send(1062, (int)(uint)Created[0]);
                 Is(Maker, 1824, "uu", Created[0], Created[0]);
-                Assert.Equal(Created[0], Db<uint>("SELECT home_room FROM users WHERE id = 33"));
+                Assert.Equal(Created[0], Client.Db<uint>("SELECT home_room FROM users WHERE id = 33"));
             }
         }
 
@@ -164,7 +159,7 @@ namespace Zaltatro.Tests
                 Assert.Equal(new object[] { 303u, "Zalsaved", "rooms_setter", 2, 0, 50, "saved desc", 0, 12, 0, new[] { "zalx", "zaly" }, false }, Room(Reply));
                 Assert.Equal(new object[] { 0, 0, 0, 0, true }, Read(Reply, "iiiib"));
                 Is(Owner, 1810, "bii", true, 1, -1);
-                Assert.Equal("Zalsaved|saved desc|pw|password|12|zalx;zaly;|50|0|1|1|1|1|-1", Db<string>("SELECT CONCAT_WS('|', caption, description, password, state, category, tags, users_max, " +
+                Assert.Equal("Zalsaved|saved desc|pw|password|12|zalx;zaly;|50|0|1|1|1|1|-1", Client.Db<string>("SELECT CONCAT_WS('|', caption, description, password, state, category, tags, users_max, " +
                     "allow_pets, allow_pets_eat, allow_walkthrough, allow_hidewall, wallthickness, floorthickness) FROM rooms WHERE id = 303"));
 
                 Owner.Send(288, 303);
@@ -188,7 +183,7 @@ namespace Zaltatro.Tests
                 // Another user's vote in the room counts too.
                 Other.Send(2783, 0);
                 Is(Other, 1272, "ib", 7, false);
-                Assert.Equal(7, Db<int>("SELECT score FROM rooms WHERE id = 304"));
+                Assert.Equal(7, Client.Db<int>("SELECT score FROM rooms WHERE id = 304"));
 
                 Voter.Send(393, 304, "", 0);
                 Is(Voter, 1272, "ib", 7, false);
@@ -336,7 +331,7 @@ namespace Zaltatro.Tests
                 Giver.Send(3027, ":pixels rooms_second 3", 0, 0);
                 Is(Taker, 3817, "iiiii", 2, 0, 8, 105, 0);
                 Is(Taker, 425, "s", "You received 3 pixels from the staff member rooms_first");
-                Assert.Equal("70|8|125|17", Db<string>("SELECT GROUP_CONCAT(credits, '|', activity_points ORDER BY id SEPARATOR '|') FROM users WHERE id IN (35, 37)"));
+                Assert.Equal("70|8|125|17", Client.Db<string>("SELECT GROUP_CONCAT(credits, '|', activity_points ORDER BY id SEPARATOR '|') FROM users WHERE id IN (35, 37)"));
 
                 // An unknown command goes out as chat.
                 Giver.Send(3027, ":nosuch zal", 0, 0);

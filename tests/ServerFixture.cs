@@ -71,6 +71,14 @@ namespace Zaltatro.Tests
             return Read(Connection.WaitFor(Header, Timeout));
         }
 
+        /// <summary>
+        /// The query's answer through the server's own database manager.
+        /// </summary>
+        public static T Db<T>(string Query)
+        {
+            return HarmonyEnvironment.dbManager.getOutput<T>(Query);
+        }
+
         public static bool Until(Func<bool> Condition)
         {
             for (int i = 0; i < Timeout / 20; i++)

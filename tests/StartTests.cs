@@ -15,7 +15,7 @@ namespace Zaltatro.Tests
     {
         private static int Count(string Table)
         {
-            return HarmonyEnvironment.dbManager.getOutput<int>("SELECT COUNT(*) FROM " + Table);
+            return Client.Db<int>("SELECT COUNT(*) FROM " + Table);
         }
 
         [Fact]

@@ -10,11 +10,6 @@ namespace Zaltatro.Tests
     [Collection("Server")]
     public class UserTests
     {
-        private static T Db<T>(string Query)
-        {
-            return HarmonyEnvironment.dbManager.getOutput<T>(Query);
-        }
-
         private static int[] Ints(ClientMessage Message, int Count)
         {
             return Enumerable.Range(0, Count).Select(i => Message.getInt32()).ToArray();
@@ -66,7 +61,7 @@ namespace Zaltatro.Tests
 
                 Connection.Send(1062, 101);
                 Assert.Equal(101u, Client.Expect(Connection, 1824).getUInt32());
-                Assert.Equal(101u, Db<uint>("SELECT home_room FROM users WHERE id = 10"));
+                Assert.Equal(101u, Client.Db<uint>("SELECT home_room FROM users WHERE id = 10"));
             }
         }
 
@@ -195,7 +190,7 @@ namespace Zaltatro.Tests
                 Connection.Send(2487, 1, "GL3", 2, "ADM", 0, "", 0, "", 0, "");
                 ClientMessage Worn = Client.Expect(Connection, 1046);
                 Assert.Equal(new object[] { 17u, 2, 2, "ADM", 1, "GL3" }, new object[] { Worn.getUInt32(), Worn.getInt32(), Worn.getInt32(), Worn.getString(), Worn.getInt32(), Worn.getString() });
-                Assert.Equal(new[] { 2, 0, 1 }, Db<DataTable>("SELECT badge_slot FROM user_badges WHERE user_id = 17 ORDER BY id").Rows.Cast<DataRow>().Select(r => (int)r[0]));
+                Assert.Equal(new[] { 2, 0, 1 }, Client.Db<DataTable>("SELECT badge_slot FROM user_badges WHERE user_id = 17 ORDER BY id").Rows.Cast<DataRow>().Select(r => (int)r[0]));
 
                 // The badges of a user who is not online: the handler throws, nothing answers, the session goes on.
                 Connection.Send(1672, 999999);
@@ -221,13 +216,13 @@ namespace Zaltatro.Tests
                 Assert.Equal(-1, Looks.getInt32());
                 Assert.Equal(new[] { Saved[0], "F", "old motto" }, Strings(Looks, 3));
                 Assert.Equal(18, Client.Expect(Connection, 2522).getInt32());
-                Assert.Equal(Saved[0] + " F", Db<string>("SELECT CONCAT(look, ' ', gender) FROM users WHERE id = 18"));
+                Assert.Equal(Saved[0] + " F", Client.Db<string>("SELECT CONCAT(look, ' ', gender) FROM users WHERE id = 18"));
 
                 Connection.Send(3166, "new motto ☺");
                 Looks = Client.Expect(Connection, 2522);
                 Assert.Equal(-1, Looks.getInt32());
                 Assert.Equal(new[] { Saved[0], "F", "new motto ☺" }, Strings(Looks, 3));
-                Assert.Equal("new motto ☺", Db<string>("SELECT motto FROM users WHERE id = 18"));
+                Assert.Equal("new motto ☺", Client.Db<string>("SELECT motto FROM users WHERE id = 18"));
 
                 Connection.Send(731, 18);
                 ClientMessage Tags = Client.Expect(Connection, 3599);
