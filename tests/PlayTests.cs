@@ -248,11 +248,11 @@ namespace Zaltatro.Tests
             }
         }
 
-        private static List<string> Quests(Connection Connection, int BlocksPerCategory)
+        private static List<string> Quests(Connection Connection)
         {
             Connection.Send(1737);
             ClientMessage Message = Client.Expect(Connection, 3010);
-            return Enumerable.Range(0, Message.getInt32() * BlocksPerCategory).Select(i => Fields(Message, "siiiisiiis")).ToList();
+            return Enumerable.Range(0, Message.getInt32()).Select(i => Fields(Message, "siiiisiiis")).ToList();
         }
 
         [Fact]
@@ -260,16 +260,15 @@ namespace Zaltatro.Tests
         {
             using (Connection Quester = Client.Login("ticket-quester"))
             {
-                List<string> Blocks = Quests(Quester, 1);
+                List<string> Blocks = Quests(Quester);
                 Assert.Contains("play_room|0|2|1|400|ENTER|3|0|5|a", Blocks);
                 Assert.Contains("play_social|0|1|1|402|FRIEND|5|0|15|c", Blocks);
 
                 Quester.Send(74, 401);
                 Assert.Equal("play_room|0|2|2|401|WALK|4|7|10|b", Read(Quester, 1750, "siiiisiiis"));
-                Blocks = Quests(Quester, 2);
-                int Social = Blocks.IndexOf("play_social|0|1|2|401|WALK|4|7|10|b");
-                Assert.True(Social >= 0 && Social % 2 == 0);
-                Assert.Equal("play_social|0|1|1|402|FRIEND|5|0|15|c", Blocks[Social + 1]);
+                Blocks = Quests(Quester);
+                Assert.Contains("play_room|0|2|2|401|WALK|4|7|10|b", Blocks);
+                Assert.Contains("play_social|0|1|1|402|FRIEND|5|0|15|c", Blocks);
             }
         }
 

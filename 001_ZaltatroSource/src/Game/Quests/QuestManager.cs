@@ -40,30 +40,28 @@ namespace Zaltatro.Source.Game.Quests
         }
 
         /// <summary>
-        /// If the session has a QuestId, that quest is written first in its own block. Each block
-        /// starts with Category, a zero and quests.Count.
+        /// One block per category: Category, a zero, quests.Count and one quest. That quest is the
+        /// session's QuestId where it belongs to this category, else the category's first quest.
         /// </summary>
         public void Serialize(SessionComponent session, string Category, List<Quest> quests, ServerMessage message)
         {
+            Quest first = quests[0];
             if (session.QuestId != 0)
             {
                 DataRow row = HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM quests WHERE id = '" + session.QuestId + "'");
                 Quest questInside = new Quest(row);
 
-                message.AppendStringWithBreak(Category);
-                message.AppendInt32(0);
-                message.AppendInt32(quests.Count);
-
-                questInside.Serialize(message); // append questInside to packet
+                if (questInside.Category == Category)
+                    first = questInside;
             }
 
             message.AppendStringWithBreak(Category);
             message.AppendInt32(0);
             message.AppendInt32(quests.Count);
 
-            // Only the first quest of the list is written, even though the count covers the whole
+            // Only one quest of the list is written, even though the count covers the whole
             // list.
-            quests[0].Serialize(message); // append first element to packet
+            first.Serialize(message); // append the active or first element to packet
         }
     }
 }
