@@ -95,6 +95,20 @@ namespace Zaltatro.Tests
         }
 
         [Fact]
+        public void WalkGoesAroundATableToATileBehindIt()
+        {
+            using (Connection Stroller = Enter("ticket-stroller", 400))
+            {
+                Stroller.Send(3514, 3, 5); // behind the table at 2,4
+                string Last;
+                while ((Last = Status(Stroller, 42)).Contains("mv "))
+                {
+                }
+                Assert.Equal("3|5|0.0|2|2|", Last);
+            }
+        }
+
+        [Fact]
         public void WalkGoesAroundWallsOrStopsWithoutAWay()
         {
             using (Connection Stroller = Enter("ticket-stroller", 402))

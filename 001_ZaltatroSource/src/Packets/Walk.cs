@@ -101,9 +101,7 @@ namespace Zaltatro.Source.Packets
 						Rotation Roatation = new Rotation();
 						int Rotate = Roatation.Calculate(Session.RoomUser.X, Session.RoomUser.Y, x, y);
 						Session.RoomUser.Direction = Rotate;
-                        var KV = new KeyValuePair<int, int>(Coord.X, Coord.Y);
-                        if (Session.Room.Furniture.ContainsKey(KV) && !Session.Room.Furniture[KV][0].GetBase().CanSit &&
-                            !Session.Room.Furniture[KV][0].GetBase().CanWalk && !Session.Room.Furniture[KV][0].GetBase().InteractionType.Contains("pool"))
+                        if (pathFinder.IsBlocked(Coord.X, Coord.Y)) // furniture may have been placed since the path was found
                         {
                             Session.RoomUser.SerializeStatus("");
                             break;

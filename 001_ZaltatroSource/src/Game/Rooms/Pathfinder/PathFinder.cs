@@ -5,15 +5,29 @@ namespace Zaltatro.Source.Game.Rooms.Pathfinder
 {
     /// <summary>
     /// Finds the shortest way over the walkable tiles of the session's room model, diagonals
-    /// allowed.
+    /// allowed. A tile whose first item can be neither sat on, walked on nor swum in is left out,
+    /// but for the goal: Walk decides there.
     /// </summary>
     public class PathFinder
     {
         private RoomModel Model;
+        private Dictionary<KeyValuePair<int, int>, List<RoomItem>> Furniture;
 
         public PathFinder(SessionComponent Session)
         {
             this.Model = Session.Room.Model;
+            this.Furniture = Session.Room.Furniture;
+        }
+
+        /// <summary>
+        /// True when the first item on the tile can be neither sat on, walked on nor swum in.
+        /// </summary>
+        public bool IsBlocked(int X, int Y)
+        {
+            List<RoomItem> Items;
+            if (!Furniture.TryGetValue(new KeyValuePair<int, int>(X, Y), out Items))
+                return false;
+            return !Items[0].GetBase().CanSit && !Items[0].GetBase().CanWalk && !Items[0].GetBase().InteractionType.Contains("pool");
         }
 
         /// <summary>
@@ -43,7 +57,7 @@ namespace Zaltatro.Source.Game.Rooms.Pathfinder
                     for (int DY = -1; DY <= 1; DY++)
                     {
                         Coord Next = new Coord(Tile.X + DX, Tile.Y + DY);
-                        if (Previous.ContainsKey(Next) || !Model.IsWalkable(Next.X, Next.Y))
+                        if (Previous.ContainsKey(Next) || !Model.IsWalkable(Next.X, Next.Y) || (!Next.Equals(Goal) && IsBlocked(Next.X, Next.Y)))
                             continue;
 
                         Previous[Next] = Tile;
