@@ -7,12 +7,14 @@
 // Each stdin line is sent as one message: NAME-or-id arg arg...
 //   NAME is a field of HabboEvents.Events (any case) or a number; args are
 //   s:text  s:"text with spaces"  i:number  b:0|1
+//   In a text, [n] stands for the character with code n, 0 to 31: s:"Fido[10]3[10]ffcc00".
 // Every server message is printed as it arrives. An empty line or end of input quits.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace GameClient
@@ -167,7 +169,7 @@ namespace GameClient
                 string rest = token.Length >= 2 ? token.Substring(2) : "";
                 if (token.StartsWith("s:", StringComparison.Ordinal))
                 {
-                    values.Add(rest);
+                    values.Add(Regex.Replace(rest, @"\[([12]?[0-9]|3[01])\]", m => ((char)int.Parse(m.Groups[1].Value)).ToString()));
                 }
                 else if (token.StartsWith("i:", StringComparison.Ordinal))
                 {
