@@ -54,6 +54,7 @@ namespace Zaltatro.Tests
 
                 Walker.Send(2603, 1);
                 Assert.Equal("40|1", Read(Walker, 2599, "ii"));
+                Assert.Equal("40|1", Read(Watcher, 2599, "ii"));
                 Walker.Send(3038, 5);
                 Assert.Equal("40|5", Read(Watcher, 779, "ii"));
                 Assert.Equal("40|True", Read(Watcher, 2575, "ib"));
@@ -124,6 +125,14 @@ namespace Zaltatro.Tests
                 Assert.Equal("2|3|0|1|1|mv 3,2,0.0", Status(Stroller, 42));
                 Assert.Equal("3|2|0|0|0|mv 3,1,0.0", Status(Stroller, 42));
                 Assert.Equal("3|1|0.0|0|0|", Status(Stroller, 42));
+
+                // A new goal during a walk: the first walk stops at its next step, the second goes on alone.
+                Stroller.Send(3514, 0, 1);
+                Assert.EndsWith("|mv 3,2,0.0", Status(Stroller, 42));
+                Stroller.Send(3514, 3, 1);
+                Assert.EndsWith("|mv 3,1,0.0", Status(Stroller, 42));
+                Assert.Equal("3|1|0.0|0|0|", Status(Stroller, 42));
+                Assert.Null(Stroller.WaitFor(656, 1000));
             }
         }
 
@@ -169,6 +178,8 @@ namespace Zaltatro.Tests
                 Assert.Equal("416|4002|5|5|0|1", Read(Decorator, 3463, "iiiiis"));
                 Decorator.Send(1481, 415, 5, 5, 4); // the lamp onto both
                 Assert.Equal("415|4009|5|5|4|1.5", Read(Decorator, 2204, "iiiiis"));
+                Decorator.Send(3877, "425 5 5 0"); // a lamp onto the lamp at 1.5
+                Assert.Equal("425|4009|5|5|0|2.5", Read(Decorator, 3463, "iiiiis"));
                 Assert.Equal("5 5 4 1.5", Client.Db<string>("SELECT CONCAT_WS(' ', x, y, rot, z) FROM items WHERE id = 415"));
                 Decorator.Send(1481, 415, 7, 7, 0); // down onto the floor
                 Assert.Equal("415|4009|7|7|0|0", Read(Decorator, 2204, "iiiiis"));
@@ -227,6 +238,9 @@ namespace Zaltatro.Tests
                 Assert.Equal("400|Guild|405|b05", Read(Member, 2648, "isis"));
                 Member.Send(3448);
                 Assert.Equal("1|400|Guild|b05|242424|ffffff|False", Read(Member, 2172, "iissssb"));
+                Member.Send(3405, 401, false); // rank 3 in 400 only
+                Assert.Equal("401|True|0|Owned||b0101|1|guildowner|1|0|False|feb|False|False|guildowner|False|False|0",
+                    Read(Member, 1681, "ibisssisiibsbbsbbi"));
             }
         }
 
@@ -244,6 +258,9 @@ namespace Zaltatro.Tests
             using (Connection Owner = Client.Login("ticket-guildowner"))
             {
                 Assert.Equal("1|46|guildowner|1|421|4008|3|3|2|0.0|0|2|5|0|400|b05|242424|ffffff|-1|1|46", Floor(Owner, 405, "iiisssss"));
+                // The room's group, the guild furni's group and the gift's purchaser are gone.
+                Assert.Equal("1|46|guildowner|2|423|4008|3|3|2|0.0|0|2|5|0|499||||-1|1|46|424|4010|4|4|0|0.0|3007|0|-1|1|46",
+                    Floor(Owner, 407, "iiisssss" + "iii" + "iiiiis" + "ii"));
 
                 Owner.Send(3405, 499, false); // no such group: no answer
                 Owner.Send(3405, 401, false);

@@ -87,6 +87,8 @@ namespace Zaltatro.Tests
                 }
                 // A room public shows the room's caption and description, then its own caption.
                 Assert.Equal(new object[] { 300, "Zalnav Alpha", "zalfinder one", 1, "Zalpublic stored", "zal.png", 7u, 0, 2, 300u }, Publics.Single(p => (int)p[0] == 300));
+                // One whose room is gone has no room to write.
+                Assert.Equal(3, Publics.Single(p => (int)p[0] == 301)[8]);
 
                 Nav.Send(1002);
                 List<object[]> Own = Rooms(Nav, 5, "rooms_nav");
@@ -100,13 +102,14 @@ namespace Zaltatro.Tests
         {
             using (Connection Nav = Login(30))
             {
-                // A category lists all room types, fewest users first; -1 private rooms only.
+                // A category lists all room types, fewest users first; -1 private rooms only, most users first.
                 Nav.Send(1050, "300");
                 Assert.Equal(new uint[] { 301, 300 }, Ids(Rooms(Nav, 1, "300")));
                 Nav.Send(1050, "-1");
                 uint[] All = Ids(Rooms(Nav, 1, "-1"));
                 Assert.Equal(Math.Min(50, Client.Db<int>("SELECT COUNT(*) FROM rooms WHERE roomtype = 'private'")), All.Length);
                 Assert.DoesNotContain(301u, All);
+                Assert.Equal(300u, All[0]);
 
                 Nav.Send(2598, "zaltagtwo");
                 Assert.Equal(new uint[] { 300 }, Ids(Rooms(Nav, 1, "zaltagtwo")));
@@ -185,6 +188,7 @@ namespace Zaltatro.Tests
                 Is(Other, 1272, "ib", 7, false);
                 Assert.Equal(7, Client.Db<int>("SELECT score FROM rooms WHERE id = 304"));
 
+                Voter.Send(2783, 0); // a second vote counts no more
                 Voter.Send(393, 304, "", 0);
                 Is(Voter, 1272, "ib", 7, false);
             }
@@ -210,6 +214,11 @@ namespace Zaltatro.Tests
                 Assert.Equal(new object[] { 1, 34u, "rooms_first", 0, 5, "0" }, new[] { 0, 1, 2, 6, 7, 8 }.Select(i => Self[i]));
                 Is(Guest, 1585, "bub", true, 305u, false);
                 Is(Guest, 3667, "iusi", 1, 34u, "rooms_first", 0);
+
+                Guest.Send(393, 308, "wrong", 0);
+                Assert.Null(Guest.WaitFor(2034, 500));
+                Guest.Send(393, 308, "zalpw", 0);
+                Client.Expect(Guest, 2034);
             }
         }
 
@@ -307,7 +316,7 @@ namespace Zaltatro.Tests
                 Is(Plain, 616, Chat, 34u, "b:plain", 0, 0, 0, -1);
 
                 Plain.Send(2019, "rooms_second hello there friend");
-                Is(Named, 3486, Chat, 35u, "hello there friend", 0, 0, 0, -1);
+                Is(Named, 3486, Chat, 34u, "hello there friend", 0, 0, 0, -1);
                 Assert.Null(Staff.WaitFor(3486, 300));
                 Assert.Null(Plain.WaitFor(3486, 300));
                 Plain.Send(2019, "rooms_offline hi");

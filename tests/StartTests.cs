@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Threading;
 using Xunit;
 using GameClient;
 using HabboEvents;
@@ -84,11 +85,14 @@ namespace Zaltatro.Tests
                     Logging.WriteBanner();
                     ConsoleCommands.Commands["PRINTDATETIME"]();
                     Console.SetIn(new StringReader("reload_catalog\nnot_a_command\n"));
-                    // Freeze reads commands until the input ends, where ReadLine gives null.
-                    Assert.Throws<NullReferenceException>(() => Logging.Freeze(true));
+                    // Freeze reads commands until the input ends, then holds on without them.
+                    Thread Reader = new Thread(() => { try { Logging.Freeze(true); } catch (NullReferenceException) { } }) { IsBackground = true };
+                    Reader.Start();
 
                     byte[] Update = HarmonyEnvironment.CatalogUpdate.ToByteArray();
                     Assert.NotNull(Connection.WaitFor((short)((Update[4] << 8) | Update[5]), Client.Timeout));
+                    Assert.True(Client.Until(() => Written.ToString().Contains("No such command not_a_command")));
+                    Assert.False(Reader.Join(300));
                 }
             }
             finally

@@ -108,6 +108,7 @@ namespace Zaltatro.Tests
 
                 Connection.Send(2484);
                 Client.Expect(Connection, 1455);
+                Assert.Equal("13", Client.Expect(Connection, 820).getString());
                 Connection.Send(83);
                 Assert.Equal(13, Ints(Client.Expect(Connection, 2978), 7)[6]);
             }
@@ -197,6 +198,11 @@ namespace Zaltatro.Tests
                 Connection.Send(1672, 17);
                 Worn = Client.Expect(Connection, 1046);
                 Assert.Equal(new object[] { 17u, 2, 2, "ADM" }, new object[] { Worn.getUInt32(), Worn.getInt32(), Worn.getInt32(), Worn.getString() });
+
+                // A badge the user does not have takes no slot; the others do.
+                Connection.Send(2487, 1, "GL3", 2, "NOPE", 0, "", 0, "", 0, "");
+                Worn = Client.Expect(Connection, 1046);
+                Assert.Equal(new object[] { 17u, 1, 1, "GL3" }, new object[] { Worn.getUInt32(), Worn.getInt32(), Worn.getInt32(), Worn.getString() });
             }
         }
 

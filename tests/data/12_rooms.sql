@@ -9,9 +9,10 @@ INSERT INTO rooms (id, roomtype, caption, description, owner, category, users_no
 (301, 'public', 'Zalfinder Beta', '', 'rooms_nav', 300, 2, 999999, 'zaltagone;');
 INSERT INTO rooms (id, caption, owner, score) VALUES (303, 'Zalsettings', 'rooms_setter', 0), (304, 'Zalvote', 'rooms_host', 5),
 (305, 'Zalentry', 'rooms_host', 0), (306, 'Zalchat', 'rooms_host', 0), (307, 'Zalmeet', 'rooms_host', 0);
+INSERT INTO rooms (id, caption, owner, state, password) VALUES (308, 'Zallocked', 'rooms_host', 'password', 'zalpw');
 INSERT INTO rooms (id, caption, owner, wallpaper, floor, landscape, group_id) VALUES (302, 'Zaldeco', 'rooms_deco', '201', '110', '1.5', 300);
 INSERT INTO navigator_publics (id, bannertype, caption, description, image, room_id, incat, typeofdata) VALUES
-(300, '1', 'Zalpublic stored', 'stored desc', 'zal.png', 300, 7, 2);
+(300, '1', 'Zalpublic stored', 'stored desc', 'zal.png', 300, 7, 2), (301, '1', 'Zalpublic gone', '', '', 399, 7, 2);
 INSERT INTO groups_details (id, name, description, badge, ownerid, roomid, created) VALUES (300, 'Zalgroup', 'zal group', 'b0503', 31, 302, '2026-01-01');
 INSERT INTO groups_memberships (userid, groupid, is_current) VALUES (31, 300, '1');
 INSERT INTO furniture (id, item_name, `type`, sprite_id) VALUES (300, 'zal_chair', 's', 3001), (301, 'zal_poster', 'i', 3002);

@@ -4,6 +4,7 @@ INSERT INTO users (id, username, auth_ticket) VALUES (40, 'walker', 'ticket-walk
   (47, 'quester', 'ticket-quester'), (48, 'moderator', 'ticket-moderator');
 INSERT INTO users (id, username, auth_ticket, look, motto, mail) VALUES (41, 'watcher', 'ticket-watcher', 'hd-190-2', '', ''),
   (43, 'absent', 'ticket-absent', '', 'away', 'a@play.test'), (49, 'cautioned', 'ticket-cautioned', '', 'be good', 'c@play.test');
+UPDATE users SET `rank` = 7 WHERE id = 48;
 INSERT INTO user_info (user_id, cfhs, cfhs_abusive, cautions, bans) VALUES (49, 1, 2, 3, 4);
 
 -- Door (0,1); (5,1) is walkable but walled off.
@@ -14,6 +15,7 @@ INSERT INTO rooms (id, caption, description, owner, model_name, tags) VALUES
   (402, 'Maze room', '', 'stroller', 'model_400', ''), (403, 'Stack room', '', 'decorator', 'model_a', ''),
   (404, 'Wall room', '', 'decorator', 'model_a', ''), (405, 'Guild room', '', 'guildowner', 'model_a', ''),
   (406, 'Gift room', '', 'stroller', 'model_a', '');
+INSERT INTO rooms (id, caption, owner, group_id) VALUES (407, 'Lost guild room', 'guildowner', 499);
 
 INSERT INTO furniture (id, item_name, `type`, sprite_id, stack_height, can_sit, can_walk) VALUES
   (400, 'play_chair', 's', 4000, '1.0', '1', '0'), (401, 'play_table', 's', 4001, '1.0', '0', '0'), (402, 'play_rug', 's', 4002, '0.5', '0', '1');
@@ -24,7 +26,8 @@ INSERT INTO furniture (id, item_name, `type`, sprite_id, interaction_type) VALUE
 INSERT INTO items (id, baseid, userid, roomid, x, y, rot, extradata) VALUES (400, 401, 40, 400, 2, 4, 0, ''), (401, 400, 40, 400, 1, 3, 4, ''),
   (402, 402, 40, 400, 2, 2, 0, ''), (410, 409, 44, 0, 0, 0, 0, ''), (411, 403, 44, 0, 0, 0, 0, ''), (412, 404, 44, 0, 0, 0, 0, '201'),
   (416, 402, 44, 0, 0, 0, 0, ''), (417, 405, 44, 0, 0, 0, 0, ''), (413, 401, 44, 403, 5, 5, 0, ''), (415, 409, 44, 403, 6, 6, 0, ''),
-  (421, 408, 46, 405, 3, 3, 2, '400'), (422, 410, 42, 406, 4, 4, 0, '41;for you;3;7');
+  (421, 408, 46, 405, 3, 3, 2, '400'), (422, 410, 42, 406, 4, 4, 0, '41;for you;3;7'), (423, 408, 46, 407, 3, 3, 2, '499'),
+  (424, 410, 46, 407, 4, 4, 0, '498;for you;3;7'), (425, 409, 44, 0, 0, 0, 0, '');
 INSERT INTO items (id, baseid, userid, roomid, wallpos, extradata) VALUES (418, 405, 44, 404, ':w=1,1 l=1,1 r', ''),
   (419, 406, 44, 404, ':w=2,1 l=1,1 r', '0'), (420, 407, 44, 404, ':w=3,1 l=1,1 r', '1,1,1,#000000,255');
 INSERT INTO moodlight_presets (id, item_id, color_code, color_intensity, background_only) VALUES

@@ -133,7 +133,7 @@ namespace Zaltatro.Source.Core
 
                 if (Params.Length > 1)
                 {
-                    var Rest = talk.Substring(talk.IndexOf(Params[1], StringComparison.Ordinal));
+                    var Rest = talk.Substring(Params[0].Length + 1).TrimStart(' ');
 
                     Args = Rest.Split(' ');
                 }

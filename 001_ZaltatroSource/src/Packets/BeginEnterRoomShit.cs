@@ -22,6 +22,12 @@ namespace Zaltatro.Source.Packets
 
             if (Session.Room == null) return;
 
+            if (Session.Room.RoomState == RoomState.PASSWORD && pw != Session.Room.Password && Session.Room.Owner != Session.User._username)
+            {
+                Session.Room = null;
+                return;
+            }
+
             Init(2034);
             Send(Session);
 

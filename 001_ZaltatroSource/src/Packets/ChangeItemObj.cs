@@ -26,7 +26,10 @@ namespace Zaltatro.Source.Packets
 			var Y = Msg.getInt32();
 			var Rot = Msg.getInt32();	
 		    var item = new RoomItem(HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM items WHERE id = '" + ItemID + "'"));
-            Session.Room.Furniture.Remove(new KeyValuePair<int, int>(item.X, item.Y));
+            // The owner of the room moves an item that is in it: off its tile, leaving the rest of the stack.
+            List<RoomItem> Tile;
+            if (Session.Room.Owner != Session.User._username || !Session.Room.Furniture.TryGetValue(new KeyValuePair<int, int>(item.X, item.Y), out Tile) || Tile.RemoveAll(i => i.Id == ItemID) == 0)
+                return;
             //Next, we unsit all Users if non will be seated again.
             var sittingUsers = Session.Room.SessionsActive.Where(i => i.RoomUser.X == item.X && i.RoomUser.Y == item.Y);
             foreach (var Client in sittingUsers)

@@ -33,7 +33,10 @@ namespace Zaltatro.Source.Packets
             AppendStringWithBreak(Session.User._gender);
             AppendStringWithBreak(motto);
             AppendInt32(0);
-            Send(Session);
+            if (Session.Room != null)
+                Session.Room.SendToRoom(this);
+            else
+                Send(Session);
         }
     }
 }

@@ -17,8 +17,7 @@ namespace Zaltatro.Source.Packets
             string caption = Msg.getString();
             string model = Msg.getString();
 
-            HarmonyEnvironment.dbManager.getOutput<Action>("INSERT INTO rooms (caption, model_name, owner) VALUES ('" + MySqlHelper.EscapeString(caption) + "', '" + MySqlHelper.EscapeString(model) + "', '" + MySqlHelper.EscapeString(Session.User._username ?? "") + "')");
-            uint id = HarmonyEnvironment.dbManager.getOutput<uint>("SELECT max(id) FROM rooms");
+            uint id = HarmonyEnvironment.dbManager.getActionOutput<uint>("INSERT INTO rooms (caption, model_name, owner) VALUES ('" + MySqlHelper.EscapeString(caption) + "', '" + MySqlHelper.EscapeString(model) + "', '" + MySqlHelper.EscapeString(Session.User._username ?? "") + "')");
 
             Init(521);
             AppendUInt32(id);

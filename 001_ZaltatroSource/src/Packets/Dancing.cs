@@ -14,7 +14,7 @@ namespace Zaltatro.Source.Packets
             Init(2599);
             AppendUInt32(Session.User._id);
             AppendInt32(Msg.getInt32());
-            Send(Session);
+            Session.Room.SendToRoom(this);
         }
     }
 }

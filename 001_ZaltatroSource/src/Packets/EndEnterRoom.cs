@@ -120,11 +120,9 @@ namespace Zaltatro.Source.Packets
 			AppendStringWithBreak("Harmony");
 			Send(Session);
 
-			if (Session.Room.GroupId > 0)
+			var g = Session.Room.GroupId > 0 ? GroupManager.Parse(Session.Room.GroupId) : null;
+			if (g != null)
 			{
-				var g = GroupManager.Parse(Session.Room.GroupId);
-				if (g == null)
-					return;
 
 				Init(1681);
 				AppendInt32(Session.Room.GroupId);

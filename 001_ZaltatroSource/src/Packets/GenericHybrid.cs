@@ -17,6 +17,8 @@ namespace Zaltatro.Source.Packets
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
+            if (Session.User._rank <= 5) // moderation tools are for staff, the ranks above 5
+                return;
             uint UID = Msg.getUInt32();
             DataRow Row = null;
             HarmonyEnvironment.dbManager.popOutput<DataRow>("SELECT * FROM users WHERE id = '" + UID + "'", out Row);
@@ -104,6 +106,8 @@ namespace Zaltatro.Source.Packets
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
+            if (Session.User._rank <= 5)
+                return;
             uint ID = Msg.getUInt32();
             string Author = Msg.getString();
             string Report = Msg.getString();

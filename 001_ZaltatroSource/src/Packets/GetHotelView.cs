@@ -80,6 +80,7 @@ namespace Zaltatro.Source.Packets
             Send(Session);
             Init(820);
             AppendStringWithBreak(Session.User._id.ToString());
+            Send(Session);
         }
     }
 
@@ -327,6 +328,8 @@ namespace Zaltatro.Source.Packets
                 if (Badge == "")
                     continue;
                 var emblem = Session.EmblemManager.Emblems.Where(a => a.Badge_Id == Badge);
+                if (!emblem.Any())
+                    continue;
                 emblem.First().Badge_Slot = slotId;
                 HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE user_badges SET badge_slot = '" + slotId + "' WHERE badge_id = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(Badge ?? "") + "' AND user_id = '" + Session.User._id + "'");
             }

@@ -15,11 +15,11 @@ namespace Zaltatro.Source.Packets
             // int.Parse throws if the client sends a value that is not a number.
             int CategoryId = int.Parse(Msg.getString());
             string query;
-            // -1 lists private rooms of every category, capped at 50. Any other id lists all rooms
-            // in that category, uncapped. Both are sorted ascending by users_now.
+            // -1 lists the 50 most populated private rooms of every category, the most users first.
+            // Any other id lists all rooms in that category, uncapped, sorted ascending by users_now.
             if (CategoryId == -1)
             {
-                query = "SELECT * FROM rooms WHERE roomtype = 'private' ORDER BY users_now LIMIT 50";
+                query = "SELECT * FROM rooms WHERE roomtype = 'private' ORDER BY users_now DESC LIMIT 50";
                 Session.SendPacket(HarmonyEnvironment.Game.NavigatorManager.GetByQuery(query, 1, CategoryId.ToString()));
             }
             else

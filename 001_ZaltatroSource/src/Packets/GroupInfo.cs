@@ -18,7 +18,7 @@ namespace Zaltatro.Source.Packets
             Group Group = GroupManager.Parse(GroupId);
             if (Group == null)
                 return;
-            List<GroupMembership> Membership = GroupManager.Parse(Session.User._id);
+            List<GroupMembership> Membership = GroupManager.Parse(Session.User._id).FindAll(m => m.GroupId == GroupId);
             bool HasMembership = Membership != null && Membership.Count > 0;
             Init(1681);
             AppendInt32(GroupId);

@@ -24,6 +24,10 @@ namespace Zaltatro.Source.Packets
             uint itm_id = uint.Parse(args[0]);
             String wallpos = args[1];
 
+            // The owner of the room places items of his own inventory.
+            if (Session.Room.Owner != Session.User._username || !Session.User.InventoryComponent.getItems().ContainsKey(itm_id))
+                return;
+
             if (wallpos.StartsWith(":"))
             {
                 DataRow row = HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM items WHERE id = '" + itm_id + "'");
@@ -98,7 +102,8 @@ namespace Zaltatro.Source.Packets
                 double z = 0;
                 if (Session.Room.Furniture.ContainsKey(new KeyValuePair<int, int>(x, y)) == true)
                 {
-                    z += double.Parse(Session.Room.Furniture[new KeyValuePair<int, int>(x, y)][Session.Room.Furniture[new KeyValuePair<int, int>(x, y)].Count - 1].GetBase().StackHeight);
+                    RoomItem Top = Session.Room.Furniture[new KeyValuePair<int, int>(x, y)][Session.Room.Furniture[new KeyValuePair<int, int>(x, y)].Count - 1];
+                    z += double.Parse(Top.Z) + double.Parse(Top.GetBase().StackHeight);
                     HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE items SET z = '" + z.ToString() + "' WHERE id = '" + itm_id + "'");
                     item.Z = z.ToString();
                 }

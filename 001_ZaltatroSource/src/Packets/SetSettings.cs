@@ -44,6 +44,9 @@ namespace Zaltatro.Source.Packets
             int WallThickness   = Msg.getInt32();
             int FloorThickness  = Msg.getInt32();
 
+            // The settings are those of the room the owner is in.
+            if (Session.Room.Id != _Id || Session.Room.Owner != Session.User._username)
+                return;
             RoomData Data = Session.Room;
             Data.Id = _Id;
             Data.Caption = _Caption;

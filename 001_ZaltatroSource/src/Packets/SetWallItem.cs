@@ -24,7 +24,7 @@ namespace Zaltatro.Source.Packets
             else
             {
                 System.Data.DataRow dRow = HarmonyEnvironment.dbManager.getOutput<System.Data.DataRow>("SELECT * FROM user_items WHERE id = '" + ItemId + "'");
-                if (dRow == null)
+                if (dRow == null || !Session.User.InventoryComponent.getItems().ContainsKey(ItemId))
                     return;
                 BaseFurniture Furni = new BaseFurniture().Parse((uint)dRow["base_item"]);
                 int x = int.Parse(Data2[1]);

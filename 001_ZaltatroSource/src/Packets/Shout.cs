@@ -37,13 +37,13 @@ namespace Zaltatro.Source.Packets
 			if (Message.StartsWith("b:") && Session.User._rank > 5)
 			{
 				color = 2;
-				Message = Message.Replace("b:", "");
+				Message = Message.Substring(2);
 			}
 
 			if (Message.StartsWith("n:") && Session.User._rank > 5)
 			{
 				color = 1;
-				Message = Message.Replace("n:", "");
+				Message = Message.Substring(2);
 			}
 
 			Session.RoomUser.Chat(color, Message, ChatType.SHOUT);

@@ -19,6 +19,8 @@ namespace Zaltatro.Source.Packets
 		public void Invoke(SessionComponent Session, ClientMessage Msg)
 		{
 			int God = Msg.getInt32();
+			if (Session.VotedRooms.Contains(Session.Room.Id))
+				return;
 
 			Session.Room.Score++;
 			Session.VotedRooms.Add(Session.Room.Id);

@@ -58,9 +58,13 @@ namespace Zaltatro.Source.Packets
 			int command = Msg.getInt32();
 			int command2 = Msg.getInt32();
 
-			Session.RoomUser.GoalX = command;
-			Session.RoomUser.GoalY = command2;
-			Session.RoomUser.RequestWalk = true;
+			Session.RoomUser.IsWalking = false; // a walk under way stops at its next step
+			lock (Session.RoomUser)
+			{
+				Session.RoomUser.GoalX = command;
+				Session.RoomUser.GoalY = command2;
+				Session.RoomUser.RequestWalk = true;
+			}
 
 			var t = new Thread(new ThreadStart(new Walk { Session = Session }.MoveTo));
 			t.Start();
@@ -71,6 +75,7 @@ namespace Zaltatro.Source.Packets
 		/// </summary>
 		private void MoveTo()
 		{
+			lock (Session.RoomUser) // one walk of a user at a time: the next waits for this one to stop
 			if (Session.RoomUser.RequestWalk)
 			{
 				Session.RoomUser.IsWalking = true;
@@ -104,6 +109,8 @@ namespace Zaltatro.Source.Packets
                         if (pathFinder.IsBlocked(Coord.X, Coord.Y)) // furniture may have been placed since the path was found
                         {
                             Session.RoomUser.SerializeStatus("");
+                            Session.RoomUser.IsWalking = false;
+                            Session.RoomUser.RequestWalk = false;
                             break;
                         }
                         else

@@ -83,7 +83,7 @@ namespace Zaltatro.Source.Virtual
                 
             }
 
-            if (Progress == null && Progress.Level == Achievement.Levels.Count)
+            if (Progress != null && Progress.Level == Achievement.Levels.Count)
             {
                 return;
             }

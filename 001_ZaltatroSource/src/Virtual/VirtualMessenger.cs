@@ -13,6 +13,7 @@ namespace Zaltatro.Source.Virtual
         public List<VirtualUser> GetRequests(uint UserId)
         {
             DataTable Data = null;
+            Requests.Clear();
             HarmonyEnvironment.dbManager.popOutput<DataTable>("SELECT * FROM `messenger_requests` WHERE `receiver` = '" + UserId + "'", out Data);
             foreach (DataRow Dr in Data.Rows)
             {
@@ -27,6 +28,7 @@ namespace Zaltatro.Source.Virtual
         public List<VirtualUser> GetBuddies(uint UserId)
         {
             DataTable Friendship = null;
+            Buddies.Clear();
             HarmonyEnvironment.dbManager.popOutput<DataTable>("SELECT * FROM `messenger_friendships` WHERE `sender` = '" + UserId + "'", out Friendship);
             foreach (DataRow Dr in Friendship.Rows)
             {

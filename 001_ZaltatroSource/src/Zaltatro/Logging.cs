@@ -38,6 +38,8 @@ namespace Zaltatro
                 if (Command)
                 {
                     var Read = Console.ReadLine();
+                    if (Read == null) // the console is closed: the server goes on without it
+                        System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
                     if (ConsoleCommands.Commands.ContainsKey(Read.ToUpper()))
                         ConsoleCommands.Commands[Read.ToUpper()]();
                     else

@@ -76,10 +76,12 @@ namespace Zaltatro.Source.Game.Navigator
                 Msg.AppendStringWithBreak(Image);
                 Msg.AppendUInt32(Category_Id);
                 Msg.AppendInt32(0);
-                Msg.AppendInt32(TypeOfData);
+                // A room entry whose room is gone goes out as type 3, which writes nothing after it.
+                int Type = TypeOfData == 2 && Data == null ? 3 : TypeOfData;
+                Msg.AppendInt32(Type);
 
                 // Type 3 writes nothing after TypeOfData.
-                switch (TypeOfData)
+                switch (Type)
                 {
                     case 1:
                         //This is used to serialize a Banner

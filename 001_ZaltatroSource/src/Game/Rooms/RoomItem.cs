@@ -115,7 +115,8 @@ namespace Zaltatro.Source.Game.Rooms
                     message.AppendInt32(status);
 
                     uint Id = (uint)int.Parse(data[0]);
-                    var user = new VirtualUser(HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM users WHERE id = '" + Id + "'"));
+                    DataRow Purchaser = HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM users WHERE id = '" + Id + "'");
+                    var user = Purchaser != null ? new VirtualUser(Purchaser) : null;
                     if (user != null)
                     {
                         message.AppendInt32(1);//count
@@ -147,12 +148,13 @@ namespace Zaltatro.Source.Game.Rooms
                     {
                         try
                         {
+                            Group Group = GroupManager.Parse(int.Parse(Extradata)); // a group that is gone leaves its fields empty
                             message.AppendInt32(5);
                             message.AppendStringWithBreak("0");
                             message.AppendStringWithBreak(Extradata);
-                            message.AppendStringWithBreak(GroupManager.Parse(int.Parse(Extradata)).Badge);
-                            message.AppendStringWithBreak(GroupManager.Parse(int.Parse(Extradata)).Colors[0]);
-                            message.AppendStringWithBreak(GroupManager.Parse(int.Parse(Extradata)).Colors[1]);
+                            message.AppendStringWithBreak(Group != null ? Group.Badge : "");
+                            message.AppendStringWithBreak(Group != null ? Group.Colors[0] : "");
+                            message.AppendStringWithBreak(Group != null && Group.Colors.Length > 1 ? Group.Colors[1] : "");
                         }
                         catch (Exception e)
                         {

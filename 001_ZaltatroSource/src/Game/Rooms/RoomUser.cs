@@ -126,7 +126,7 @@ namespace Zaltatro.Source.Game.Rooms
                     return;
                 }
 
-                Chat.AppendUInt32(UserId);
+                Chat.AppendUInt32(Session.User._id);
                 Chat.AppendStringWithBreak(Talk2);
                 Chat.AppendInt32(0);
                 Chat.AppendInt32(color);

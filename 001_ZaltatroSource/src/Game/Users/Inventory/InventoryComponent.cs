@@ -46,8 +46,8 @@ namespace Zaltatro.Source.Game.Users.Inventory
                     return;
                 string name = petname[0];
                 string look = petname[2];
-                HarmonyEnvironment.dbManager.getOutput<System.Action>("INSERT INTO user_pets (user_id, room_id, name, race, color, type) VALUES ('" + Session.User._id + "', '0', '" + Escape(name) + "', '" + race + "', '" + Escape(look) + "', '" + uint.Parse(Item.CatalogName.Replace("a0 pet", "")) + "')");
-                Pet newp = new Pet(HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM user_pets WHERE id = '" + LastPet + "'"));
+                uint PetId = HarmonyEnvironment.dbManager.getActionOutput<uint>("INSERT INTO user_pets (user_id, room_id, name, race, color, type) VALUES ('" + Session.User._id + "', '0', '" + Escape(name) + "', '" + race + "', '" + Escape(look) + "', '" + uint.Parse(Item.CatalogName.Replace("a0 pet", "")) + "')");
+                Pet newp = new Pet(HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM user_pets WHERE id = '" + PetId + "'"));
                 Pets.Add(newp);
                 ServerMessage I = new ServerMessage(3400);
                 I.AppendBool(false);
@@ -75,7 +75,7 @@ namespace Zaltatro.Source.Game.Users.Inventory
                 Message.AppendInt32(1);
                 Message.AppendInt32(3);
                 Message.AppendInt32(1);
-                Message.AppendUInt32(this.LastPet);
+                Message.AppendUInt32(PetId);
                 Message.Send(Session);
 
                 I = new ServerMessage(3827);
@@ -86,8 +86,8 @@ namespace Zaltatro.Source.Game.Users.Inventory
             else
             {
                 int i = HarmonyEnvironment.dbManager.getActionOutput<int>("INSERT INTO items (baseid, userid, extradata) VALUES ('" + BaseItem + "', '" + Session.User._id + "', '" + Escape(!Item.CatalogName.Contains("floor") && !Item.CatalogName.Contains("wallpaper") && !Item.CatalogName.Contains("landscape") ? Extradata : Item.CatalogName.Split('_')[2]) + "')");
-                var row = HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM items WHERE id = '" + LastItem + "'");
-                Session.User.InventoryComponent.Items.Add((uint)LastItem, row);
+                var row = HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM items WHERE id = '" + i + "'");
+                Session.User.InventoryComponent.Items.Add((uint)i, row);
                 int Type = 1;
                 if (furni.Type == "i")
                     Type = 2;
@@ -99,7 +99,7 @@ namespace Zaltatro.Source.Game.Users.Inventory
                 Message.AppendInt32(1);
                 Message.AppendInt32(Type);
                 Message.AppendInt32(1);
-                Message.AppendInt32((int)this.LastItem);
+                Message.AppendInt32(i);
                 Message.Send(Session);
             }
         }
