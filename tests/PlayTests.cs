@@ -184,6 +184,8 @@ namespace Zaltatro.Tests
                 Decorator.Send(1481, 415, 7, 7, 0); // down onto the floor
                 Assert.Equal("415|4009|7|7|0|0", Read(Decorator, 2204, "iiiiis"));
                 Assert.Equal("0", Client.Db<string>("SELECT z FROM items WHERE id = 415"));
+                Decorator.Send(1481, 415, 5, 5, 0); // back onto the three it left there
+                Assert.Equal("415|4009|5|5|0|2.5", Read(Decorator, 2204, "iiiiis"));
             }
         }
 
