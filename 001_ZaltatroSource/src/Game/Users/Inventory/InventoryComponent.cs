@@ -14,8 +14,6 @@ namespace Zaltatro.Source.Game.Users.Inventory
     public class InventoryComponent
     {
         public SessionComponent Session;
-        public int LastItem { get { return (int)HarmonyEnvironment.dbManager.getOutput<uint>("SELECT MAX(id) FROM items"); } }
-        public uint LastPet { get { return HarmonyEnvironment.dbManager.getOutput<uint>("SELECT MAX(id) FROM user_pets"); } }
         private Dictionary<uint, DataRow> Items = new Dictionary<uint, DataRow>();
         private List<Pet> Pets = new List<Pet>();
 
