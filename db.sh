@@ -14,5 +14,5 @@ CREATE USER IF NOT EXISTS 'zaltatro'@'127.0.0.1' IDENTIFIED BY 'zaltatro';
 GRANT ALL ON zaltatro.* TO 'zaltatro'@'localhost'; GRANT ALL ON zaltatro_test.* TO 'zaltatro'@'localhost';
 GRANT ALL ON zaltatro.* TO 'zaltatro'@'127.0.0.1'; GRANT ALL ON zaltatro_test.* TO 'zaltatro'@'127.0.0.1';"
 if [ -z "$(mysql -N -e "SHOW TABLES FROM zaltatro LIKE 'users'")" ]; then
-    mysql zaltatro < 001_ZaltatroSource/database.sql
+    mysql zaltatro < Zaltatro/database.sql
 fi
