@@ -4,6 +4,7 @@ using Zaltatro.Source.Database;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
 using MySql.Data.MySqlClient;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -11,7 +12,7 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 3083; }
+            get { return Events.AuthenticateSso; }
         }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
@@ -32,7 +33,7 @@ namespace Zaltatro.Source.Packets
 
             if (!HarmonyEnvironment.Sessions.ContainsKey(Session.User._id)) HarmonyEnvironment.Sessions.Add(Session.User._id, Session);
 
-            Init(3401); // Start user authentication!
+            Init(Composers.AuthenticationOk); // Start user authentication!
             Send(Session);
 
 
@@ -65,7 +66,7 @@ namespace Zaltatro.Source.Packets
                 Send(Session);
 
 
-                Init(2051);
+                Init(Composers.ModerationTools);
                 AppendInt32(-1);
                 AppendInt32(0);
                 AppendInt32(1);
@@ -88,7 +89,7 @@ namespace Zaltatro.Source.Packets
                 Send(Session);
             }
 
-            Init(3289);
+            Init(Composers.Fuserights);
             AppendInt32(2);
             AppendUInt32(Session.User._rank);
             Send(Session);
@@ -99,7 +100,7 @@ namespace Zaltatro.Source.Packets
 
 
             var ach = HarmonyEnvironment.Game.AchievementManager.GetAchievements;
-            Init(1103);
+            Init(Composers.BadgePointLimits);
             AppendInt32(ach.Count);
 
             foreach(Virtual.Achievement item in ach.Values)
@@ -116,7 +117,7 @@ namespace Zaltatro.Source.Packets
             Send(Session);
 
             var priv = HarmonyEnvironment.Game.NavigatorManager.PrivateCategories;
-            Init(300);
+            Init(Composers.PrivateRoomCategories);
             AppendInt32(priv.Count);
             foreach(var cat in priv)
             {
@@ -126,7 +127,7 @@ namespace Zaltatro.Source.Packets
             }
             Send(Session);
 
-            Init(1592);
+            Init(Composers.CivilizationProcess);
             AppendInt32(2);
             AppendStringWithBreak("SAFE_CHAT");
             AppendBool(true);
@@ -137,7 +138,7 @@ namespace Zaltatro.Source.Packets
             Send(Session);
 
             var homeroom = Session.User._homeRoom;
-            Init(1824); // Initialize Home Room
+            Init(Composers.HomeRoom); // Initialize Home Room
             AppendUInt32(homeroom);
             AppendUInt32(homeroom);
             Send(Session);

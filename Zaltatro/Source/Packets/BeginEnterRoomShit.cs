@@ -3,12 +3,13 @@ using Zaltatro.Source.Sessions;
 using Zaltatro.Source.Game.Rooms;
 using System;
 using System.Collections.Generic;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
     internal class BeginEnterRoomShit : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 393; } }
+        public int Id { get { return Events.BeginEnterRoom; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
@@ -28,10 +29,10 @@ namespace Zaltatro.Source.Packets
                 return;
             }
 
-            Init(2034);
+            Init(Composers.RoomInit);
             Send(Session);
 
-            Init(322);
+            Init(Composers.RoomInitData);
             AppendStringWithBreak(Session.Room.ModelName);
             AppendUInt32(Session.Room.Id);
 
@@ -39,7 +40,7 @@ namespace Zaltatro.Source.Packets
 
             if (Session.Room.Wallpaper != "0.0")
             {
-                Init(1899);
+                Init(Composers.RoomDecoration);
                 AppendStringWithBreak("wallpaper");
                 AppendStringWithBreak(Session.Room.Wallpaper);
 
@@ -48,29 +49,29 @@ namespace Zaltatro.Source.Packets
 
             if (Session.Room.Floor != "0.0")
             {
-                Init(1899);
+                Init(Composers.RoomDecoration);
                 AppendStringWithBreak("floor");
                 AppendStringWithBreak(Session.Room.Floor);
 
                 Send(Session);
             }
 
-            Init(1899);
+            Init(Composers.RoomDecoration);
             AppendStringWithBreak("landscape");
             AppendStringWithBreak(Session.Room.Landscape);
             Send(Session);
 
-            Init(3926);
+            Init(Composers.RoomUserLevel);
             AppendInt32(Session.Room.Owner == Session.User._username ? 4 : 0);
             Send(Session);
 
             if (Session.Room.Owner == Session.User._username)
             {
-                Init(3157);
+                Init(Composers.RoomOwnership);
                 Send(Session);
             }
 
-            Init(1272);
+            Init(Composers.RoomScore);
             AppendInt32(Session.Room.Score);
             AppendBool(!(Session.Room.Owner == Session.User._username || Session.VotedRooms.Contains(Session.Room.Id)));
             Send(Session);

@@ -1,5 +1,6 @@
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -9,13 +10,13 @@ namespace Zaltatro.Source.Packets
         {
             get
             {
-                return 503;
+                return Events.ProductBundleConfiguration;
             }
         }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
-            Init(3847);
+            Init(Composers.Bundle);
             AppendInt32(100);
             AppendInt32(6);
             AppendInt32(1);

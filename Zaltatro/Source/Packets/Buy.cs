@@ -7,12 +7,13 @@ using Zaltatro.Source.Sessions;
 using Zaltatro.Source.Database;
 using Zaltatro.Source.Game.Furniture;
 using Zaltatro.Source.Game.Shop;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
     class Buy : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 474; } }
+        public int Id { get { return Events.ProductPurchase; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
@@ -51,7 +52,7 @@ namespace Zaltatro.Source.Packets
             {
                 Session.User._credits -= s.CostCredits;
                 HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET credits = '" + Session.User._credits + "' WHERE id = '" + Session.User._id + "'");
-                Init(221);
+                Init(Composers.CreditsBalance);
                 AppendStringWithBreak(Session.User._credits + ".0");
                 Send(Session);
             }
@@ -68,9 +69,9 @@ namespace Zaltatro.Source.Packets
             }
             else
             {
-                Init(1482);
+                Init(Composers.UpdateInventory);
                 Send(Session);
-                Init(495);
+                Init(Composers.PurchaseDone);
                 AppendUInt32(item);
                 AppendStringWithBreak(s.CatalogName);
                 AppendInt32(s.CostCredits);
@@ -88,7 +89,7 @@ namespace Zaltatro.Source.Packets
                 Send(Session);
 
                 for (int i = 0; i < int.Parse(s.Amounts[0]); i++) Session.User.InventoryComponent.AddItem(s, uint.Parse(s.ItemIds[0]), extraData);
-                Init(1482);
+                Init(Composers.UpdateInventory);
                 Send(Session);
             }
 

@@ -3,6 +3,7 @@ using System.Data;
 using MySql.Data.MySqlClient;
 
 using Zaltatro.Source.Messages;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -10,11 +11,11 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 577; }
+            get { return Events.CheckRoomCreate; }
         }
         public void Invoke(Sessions.SessionComponent Session, ClientMessage Msg)
         {
-            Init(398);
+            Init(Composers.CanCreateRoom);
             AppendInt32(HarmonyEnvironment.dbManager.getOutput<DataTable>("SELECT * FROM rooms WHERE owner = '" + MySqlHelper.EscapeString(Session.User._username ?? "") + "'").Rows.Count > 50 ? 1 : 0);
             AppendInt32(50);
             Send(Session);

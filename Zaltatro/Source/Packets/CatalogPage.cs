@@ -4,6 +4,7 @@ using Zaltatro.Source.Database;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
 using Zaltatro.Source.Game.Shop;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -11,7 +12,7 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 596; }
+            get { return Events.CataloguePage; }
         }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
@@ -26,7 +27,7 @@ namespace Zaltatro.Source.Packets
                 return;
             }
 
-            Init(2676);
+            Init(Composers.CatalogPage);
             AppendInt32(Page.Id);
             AppendStringWithBreak(Page.Page_Layout);
             AppendInt32(Page.Page_Headers.Length);

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -15,7 +16,7 @@ namespace Zaltatro.Source.Packets
         {
             get
             {
-                return 1481;
+                return Events.ChangeItemObject;
             }
         }
 
@@ -62,7 +63,7 @@ namespace Zaltatro.Source.Packets
                Session.Room.Furniture.Add(new KeyValuePair<int, int>(X, Y), new List<RoomItem>());
                Session.Room.Furniture[new KeyValuePair<int, int>(X, Y)].Add(item);
             }
-            Init(2204);
+            Init(Composers.ItemUpdate);
             AppendUInt32(ItemID);
             AppendInt32(item.GetBase().SpriteId);
             AppendInt32(X);

@@ -4,6 +4,7 @@ using MySql.Data.MySqlClient;
 
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Game.Users;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -19,7 +20,7 @@ namespace Zaltatro.Source.Packets
             Session.User._motto = motto;
             HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET motto = '" + MySqlHelper.EscapeString(motto) + "' WHERE id = '" + Session.User._id + "'");
 
-            Init(2522);
+            Init(Composers.RoomUpdateUser);
             AppendInt32(-1);
             AppendStringWithBreak(Session.User._look);
             AppendStringWithBreak(Session.User._gender);
@@ -27,7 +28,7 @@ namespace Zaltatro.Source.Packets
             AppendInt32(0);
             Send(Session);
 
-            Init(2522);
+            Init(Composers.RoomUpdateUser);
             AppendUInt32(Session.User._id);
             AppendStringWithBreak(Session.User._look);
             AppendStringWithBreak(Session.User._gender);

@@ -3,6 +3,7 @@ using System;
 using MySql.Data.MySqlClient;
 
 using Zaltatro.Source.Messages;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -10,7 +11,7 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 3913; }
+            get { return Events.CreateRoom; }
         }
         public void Invoke(Sessions.SessionComponent Session, ClientMessage Msg)
         {
@@ -19,7 +20,7 @@ namespace Zaltatro.Source.Packets
 
             uint id = HarmonyEnvironment.dbManager.getActionOutput<uint>("INSERT INTO rooms (caption, model_name, owner) VALUES ('" + MySqlHelper.EscapeString(caption) + "', '" + MySqlHelper.EscapeString(model) + "', '" + MySqlHelper.EscapeString(Session.User._username ?? "") + "')");
 
-            Init(521);
+            Init(Composers.RoomCreationDone);
             AppendUInt32(id);
             AppendStringWithBreak(caption);
             Send(Session);

@@ -1,4 +1,5 @@
 using Zaltatro.Source.Messages;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -6,21 +7,21 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 3038; }
+            get { return Events.DoAction; }
         }
         public void Invoke(Sessions.SessionComponent Session, ClientMessage Msg)
         {
             Session.RoomUser.UnIdle();
 
             int action = Msg.getInt32();
-            Init(779);
+            Init(Composers.Action);
             AppendUInt32(Session.User._id);
             AppendInt32(action);
             Session.Room.SendToRoom(this);
 
             if (action == 5)
             {
-                Init(2575);
+                Init(Composers.Idle);
                 AppendUInt32(Session.User._id);
                 AppendBool(true);
                 Session.Room.SendToRoom(this);

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Data;
 using Zaltatro.Source.Game.Groups;
 using MySql.Data.MySqlClient;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 { 
@@ -24,7 +25,7 @@ namespace Zaltatro.Source.Packets
 		{
 			get
 			{
-				return 1067;
+				return Events.AddUserToRoom;
 			}
 		}
 		
@@ -51,7 +52,7 @@ namespace Zaltatro.Source.Packets
 
 			var Membership = HarmonyEnvironment.dbManager.getOutput<DataTable>("SELECT * FROM groups_memberships WHERE is_current = '1' AND userid = '" + Session.User._id + "' LIMIT 1");
 			var Group = (Membership.Rows.Count > 0 ? HarmonyEnvironment.dbManager.getOutput<DataTable>("SELECT * FROM groups_details WHERE id = '" + (int)Membership.Rows[0]["groupid"] + "'") : null);
-			Init(391);
+			Init(Composers.RoomGroupBadge);
 			AppendInt32(1);
 			AppendInt32(Membership.Rows.Count > 0 ? (int)Group.Rows[0]["id"] : 0);
 			AppendStringWithBreak(Membership.Rows.Count > 0 ? Group.Rows[0]["badge"].ToString() : "");
@@ -63,7 +64,7 @@ namespace Zaltatro.Source.Packets
 				Send(Session);
 			}
 
-			Init(2640);
+			Init(Composers.RoomUserObject);
 			AppendInt32(Session.Room.SessionsActive.Count);
             foreach (SessionComponent i in HarmonyEnvironment.Rooms[Session.Room.Id])
 			{
@@ -72,23 +73,23 @@ namespace Zaltatro.Source.Packets
 
 			Send(Session);
 
-			Init(2640);
+			Init(Composers.RoomUserObject);
 			AppendInt32(1);
 			Session.RoomUser.Serialize(this);
 			Session.Room.SendToRoom(this);
 			
-			Init(656);
+			Init(Composers.RoomUserState);
 			AppendUInt32((uint)1);
 			Session.RoomUser.SerializeState(this);
 			Session.Room.SendToRoom(this);
 
-			Init(1810);
+			Init(Composers.RoomExtras);
 			AppendBool(Session.Room.AllowHidewall);
 			AppendInt32(Session.Room.WallThickness);
 			AppendInt32(Session.Room.FloorThickness);
 			Send(Session);
 
-			Init(1585);
+			Init(Composers.RoomInformationActive);
 			AppendBool(true);
 			AppendUInt32(Session.Room.Id);
 			AppendBool(Session.Room.Owner == Session.User._username);
@@ -105,7 +106,7 @@ namespace Zaltatro.Source.Packets
 			AppendInt32(0);
 			Send(Session);
 
-			Init(1225);
+			Init(Composers.RoomSettings);
 			AppendBool(false);
 			Session.Room.Serialize(this);
 			for (var i = 0; i < 4; i++)
@@ -124,7 +125,7 @@ namespace Zaltatro.Source.Packets
 			if (g != null)
 			{
 
-				Init(1681);
+				Init(Composers.GroupInfo);
 				AppendInt32(Session.Room.GroupId);
 				AppendBool(true);
 				AppendInt32(0);
@@ -174,7 +175,7 @@ namespace Zaltatro.Source.Packets
 					else if (i.GetBase().Type == "i")
 						wallfloors.Add(i);
 
-			Init(3667);
+			Init(Composers.FloorItems);
 			AppendInt32(1);
 			AppendUInt32(Session.User._id);
 			AppendStringWithBreak(Session.User._username);

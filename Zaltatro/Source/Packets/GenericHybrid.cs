@@ -8,12 +8,13 @@ using Zaltatro.Source.Game.Rooms;
 using Zaltatro.Source.Configuration;
 using Zaltatro.Source.Virtual;
 using System.Data;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
     class GetUserInfo : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 287; } }
+        public int Id { get { return Events.ModToolUserInfo; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
@@ -26,7 +27,7 @@ namespace Zaltatro.Source.Packets
             HarmonyEnvironment.dbManager.popOutput<DataRow>("SELECT * FROM user_info WHERE user_id = '" + UID + "'", out USER__INFO__ROW);
             if (Row == null)
                 return;
-            Init(721);     
+            Init(Composers.UserInformation);     
             AppendUInt32(UID);
             using (DatabaseReader reader = new DatabaseReader(Row))
             {
@@ -74,7 +75,7 @@ namespace Zaltatro.Source.Packets
 
     class RoomInfo : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 2401; } }
+        public int Id { get { return Events.ModToolRoomInfo; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
@@ -83,7 +84,7 @@ namespace Zaltatro.Source.Packets
             if (Room == null)
                 return;
             var _Room = RoomData.Parse(Room);
-            Init(3335);
+            Init(Composers.RoomInformation);
             AppendUInt32(Id);
             AppendInt32(0);
             AppendBool(false);
@@ -102,7 +103,7 @@ namespace Zaltatro.Source.Packets
 
     class SendCaution : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 2876; } }
+        public int Id { get { return Events.ModToolSendCaution; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
@@ -121,12 +122,12 @@ namespace Zaltatro.Source.Packets
 
     class RoomChatlog : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 2344; } }
+        public int Id { get { return Events.ModToolRoomChatlog; } }
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
             int room_id = Msg.getInt32();
             int chat_id = Msg.getInt32();
-            Init(2454);
+            Init(Composers.RoomChatlogs);
             AppendBool(false);
             AppendInt32(chat_id);
             AppendStringWithBreak("hi");

@@ -1,6 +1,7 @@
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
 using System;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -12,7 +13,7 @@ namespace Zaltatro.Source.Packets
         {
             int GameId = Msg.getInt32();
 
-            Init(3839);
+            Init(Composers.GameCenterPlayNowButton);
             AppendInt32(0);
             AppendInt32(-1);
             AppendInt32(0);

@@ -8,15 +8,16 @@ using System.Linq;
 using Zaltatro.Source.Virtual;
 using Zaltatro.Source.Configuration;
 using Zaltatro.Source.Game.Users;
+using HabboEvents;
 namespace Zaltatro.Source.Packets
 {
 #region HotelView
     class GetUser : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 541; } }
+        public int Id { get { return Events.UserObject; } }
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
-            Init(3512);
+            Init(Composers.UserObject);
             AppendInt32((int)Session.User._id);
             AppendStringWithBreak(Session.User._username);
             AppendStringWithBreak(Session.User._look);
@@ -35,7 +36,7 @@ namespace Zaltatro.Source.Packets
             Init(1122);
             AppendInt32(1);
             Send(Session);
-            Init(1824);
+            Init(Composers.HomeRoom);
             AppendInt32(1);
             AppendInt32(1);
             GetPurse Purse = new GetPurse();
@@ -47,35 +48,35 @@ namespace Zaltatro.Source.Packets
 
     class GetHotelView : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 2484; } }
+        public int Id { get { return Events.HotelView; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
-            Init(2329);
+            Init(Composers.HotelViewParts);
             AppendStringWithBreak("");
             AppendStringWithBreak("");
             Send(Session);
-            Init(2329);
+            Init(Composers.HotelViewParts);
             AppendStringWithBreak("2012-11-09 19:00,hstarsa;2012-11-27 10:00,hstarsb");
             AppendStringWithBreak("hstarsb");
             Send(Session);
-            Init(2329);
+            Init(Composers.HotelViewParts);
             AppendStringWithBreak("2012-11-09 15:00,hstarsbots;2012-11-16 18:00,diarare;2012-11-19 12:00,xmasghost1;2012-11-22 17:00,xmasghost2;2012-11-22 17:45,xmasghost1;2012-11-23 05:00,xmasghost2;2012-11-23 05:45,xmasghost1;2012-11-25 21:00,xmasghost2;2012-11-25 21:45,xmasghost1;2012-11-26 07:00,xmasghost2;2012-11-26 07:45,xmasghost1;2012-11-28 22:00,xmasghost2;2012-11-25 22:45,xmasghost1;2012-11-29 09:00,xmasghost2;2012-11-29 09:45,xmasghost1;2012-11-30 14:00,");
             AppendStringWithBreak("xmasghost2");
             Send(Session);
-            Init(2329);
+            Init(Composers.HotelViewParts);
             AppendStringWithBreak("2012-11-09 19:00,hstarscompetition;2012-11-16 10:00,;2012-11-16 16:00,hstarssubmit;2012-11-19 10:00,;2012-11-19 12:00,hstarsvote;2012-11-22 12:00,");
             AppendStringWithBreak("hstarscompetition");
             Send(Session);
-            Init(2329);
+            Init(Composers.HotelViewParts);
             AppendStringWithBreak("2012-11-09 18:00,hspeedway;2012-11-15 15:00,hstarsdiamonds;2012-11-26 12:00,");
             AppendStringWithBreak("hspeedway");
             Send(Session);
-            Init(2329);
+            Init(Composers.HotelViewParts);
             AppendStringWithBreak("");
             AppendStringWithBreak("");
             Send(Session);
-            Init(1455);
+            Init(Composers.HotelViewContainer);
             AppendInt32(0);
             Send(Session);
             Init(820);
@@ -86,11 +87,11 @@ namespace Zaltatro.Source.Packets
 
     class GetPurse : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 1569; } }
+        public int Id { get { return Events.Purse; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
-            Init(221);
+            Init(Composers.CreditsBalance);
             AppendStringWithBreak(Session.User._credits + ".0");
             Send(Session);
             Session.SendPacket(Session.User.UpdatePixels(0)); ///Activity Points
@@ -99,11 +100,11 @@ namespace Zaltatro.Source.Packets
 
     class GetSubscription : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 646; } }
+        public int Id { get { return Events.Subscription; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
-            Init(3022);
+            Init(Composers.Subscription);
             AppendStringWithBreak("club_habbo");
             AppendInt32(1);
             AppendInt32(1);
@@ -120,12 +121,12 @@ namespace Zaltatro.Source.Packets
 
     class GetFriends : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 3000; } }
+        public int Id { get { return Events.MessengerInit; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
             var Friends = Session.User.GetMessenger().GetBuddies(Session.User._id);
-            Init(3410);
+            Init(Composers.Messenger);
             AppendInt32(300);
             AppendInt32(300);
             AppendInt32(800);
@@ -156,11 +157,11 @@ namespace Zaltatro.Source.Packets
 
     class Achievements : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 2135; } }
+        public int Id { get { return Events.Achievements; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
-            Init(2672);
+            Init(Composers.AchievementList);
             AppendInt32(HarmonyEnvironment.Game.AchievementManager.GetAchievements.Count);
             foreach (var Achievement in HarmonyEnvironment.Game.AchievementManager.GetAchievements.Values)
             {
@@ -198,7 +199,7 @@ namespace Zaltatro.Source.Packets
 
     class Profile : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 3615; } }
+        public int Id { get { return Events.Profile; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
@@ -215,7 +216,7 @@ namespace Zaltatro.Source.Packets
             bool virtual_user_is_buddy = Session.User.GetMessenger().HasBuddy(Session.User._id, user._id);
             bool is_online = HarmonyEnvironment.Sessions.ContainsKey((uint)u);
             System.Collections.Generic.List<Zaltatro.Source.Game.Groups.GroupMembership> groups = Zaltatro.Source.Game.Groups.GroupManager.Parse(user._id);
-            Init(3382);
+            Init(Composers.Profile);
             AppendInt32((int)user._id);
             AppendStringWithBreak(user._username);
             AppendStringWithBreak(user._look);
@@ -245,7 +246,7 @@ namespace Zaltatro.Source.Packets
 
     class Chat : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 127; } }
+        public int Id { get { return Events.MessengerChat; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
@@ -289,10 +290,10 @@ namespace Zaltatro.Source.Packets
 
     class BadgesInv : ServerMessage, IMessageEvent
     {
-        public int Id {get { return 115; } }
+        public int Id {get { return Events.BadgesInventory; } }
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
-            Init(1269);
+            Init(Composers.Badges);
             AppendInt32(Session.EmblemManager.Emblems.Count());
             foreach (var emblem in Session.EmblemManager.Emblems)
             {
@@ -334,7 +335,7 @@ namespace Zaltatro.Source.Packets
                 HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE user_badges SET badge_slot = '" + slotId + "' WHERE badge_id = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(Badge ?? "") + "' AND user_id = '" + Session.User._id + "'");
             }
             var slotted = Session.EmblemManager.Emblems.Where(i => i.Badge_Slot > 0);
-            Init(1046);
+            Init(Composers.WearingBadges);
             AppendUInt32(Session.User._id);
             AppendInt32(slotted.Count());
             foreach (var emblem in slotted)
@@ -348,11 +349,11 @@ namespace Zaltatro.Source.Packets
 
     class GetWardrobe : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 3154; } }
+        public int Id { get { return Events.GetWardrobe; } }
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
             DataTable Data = HarmonyEnvironment.dbManager.getOutput<DataTable>("SELECT * FROM `user_wardrobe` WHERE `user_id` = '" + Session.User._id + "'");
-            Init(1483);
+            Init(Composers.Wardrobe);
             AppendInt32(1);
             AppendInt32(Data.Rows.Count);
             foreach (DataRow Dr in Data.Rows)
@@ -370,7 +371,7 @@ namespace Zaltatro.Source.Packets
 
     class ChangeLooks : ServerMessage, IMessageEvent
     {
-        public int Id {get{return 1440;}}
+        public int Id {get{return Events.ChangeFigure;}}
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
             string gz = Msg.getString();
@@ -378,14 +379,14 @@ namespace Zaltatro.Source.Packets
             Session.User._look = look;
             Session.User._gender = gz;
             HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET look = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(look ?? "") + "', gender = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(gz ?? "") + "' WHERE id = '" + Session.User._id + "'");
-            Init(2522);
+            Init(Composers.RoomUpdateUser);
             AppendInt32(-1);
             AppendStringWithBreak(look);
             AppendStringWithBreak(gz);
             AppendStringWithBreak(Session.User._motto);
             AppendInt32(0);
             Send(Session);
-            Init(2522);
+            Init(Composers.RoomUpdateUser);
             AppendUInt32(Session.User._id);
             AppendStringWithBreak(look);
             AppendStringWithBreak(gz);

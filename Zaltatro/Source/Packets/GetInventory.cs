@@ -6,6 +6,7 @@ using Zaltatro.Source.Database;
 using Zaltatro.Source.Game.Furniture;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -21,7 +22,7 @@ namespace Zaltatro.Source.Packets
 		{
 			get
 			{
-				return 3802;
+				return Events.Inventory;
 			}
 		}
 
@@ -35,7 +36,7 @@ namespace Zaltatro.Source.Packets
             var Floor = Session.User.InventoryComponent.getFloorItems();
             var Wall = Session.User.InventoryComponent.getWallItems();
 
-			Init(1731);
+			Init(Composers.Inventory);
 			AppendStringWithBreak("S");
 			AppendInt32(1);
 			AppendInt32(1);
@@ -63,7 +64,7 @@ namespace Zaltatro.Source.Packets
             }
             Send(Session);
 			
-			Init(1731);
+			Init(Composers.Inventory);
 			AppendStringWithBreak("I");
 			AppendInt32(1);
 			AppendInt32(1);

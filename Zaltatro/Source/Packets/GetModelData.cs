@@ -1,23 +1,24 @@
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
 using Zaltatro.Source.Game.Rooms;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
     internal class GetModelData : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 1760; } }
+        public int Id { get { return Events.ModelDataRoom; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
 
             Session.Room.Model = new RoomModel(Session.Room.ModelName);
 
-            Init(2774);
+            Init(Composers.RoomHeightmap);
             Session.Room.Model.SerializeFirst(this);
             Send(Session);
 
-            Init(1250);
+            Init(Composers.RoomRelativeHeightmap);
             Session.Room.Model.SerializeSecond(this);
             Send(Session);
         }

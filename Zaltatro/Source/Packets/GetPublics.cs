@@ -1,5 +1,6 @@
 using Zaltatro.Source.Sessions;
 using Zaltatro.Source.Messages;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -7,7 +8,7 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 1694; }
+            get { return Events.NavigatorFrontpage; }
         }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)

@@ -3,6 +3,7 @@ using System.Linq;
 
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Game.Rooms;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -10,13 +11,13 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 288; }
+            get { return Events.RoomSettings; }
         }
         public void Invoke(Sessions.SessionComponent Session, ClientMessage Msg)
         {
             RoomData Room = HarmonyEnvironment.Game.NavigatorManager.GetRoomsById(Msg.getUInt32());
 
-            Init(2577);
+            Init(Composers.GetSettings);
             AppendUInt32(Room.Id);
             AppendStringWithBreak(Room.Caption);
             AppendStringWithBreak(Room.Description);

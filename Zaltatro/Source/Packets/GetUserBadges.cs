@@ -4,6 +4,7 @@ using System.Linq;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Game.Users;
 using Zaltatro.Source.Game.Users.Emblems;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -11,7 +12,7 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 1672; }
+            get { return Events.UserBadges; }
         }
         public void Invoke(Sessions.SessionComponent Session, ClientMessage Msg)
         {
@@ -20,7 +21,7 @@ namespace Zaltatro.Source.Packets
             EmblemManager emb = new EmblemManager(HarmonyEnvironment.Sessions[user_id]);
             var badges = emb.Emblems.Where(i => i.Badge_Slot > 0);
 
-            Init(1046);
+            Init(Composers.WearingBadges);
             AppendUInt32(user_id);
             AppendInt32(badges.Count());
 

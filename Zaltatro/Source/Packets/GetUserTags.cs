@@ -4,6 +4,7 @@ using System.Linq;
 
 using Zaltatro.Source.Database;
 using Zaltatro.Source.Messages;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -11,14 +12,14 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 731; }
+            get { return Events.UserTags; }
         }
         public void Invoke(Sessions.SessionComponent Session, ClientMessage Msg)
         {
             uint user_id = Msg.getUInt32();
             DataTable Tags = HarmonyEnvironment.dbManager.getOutput<DataTable>("SELECT * FROM user_tags WHERE user_id = '" + user_id + "'");
 
-            Init(3599);
+            Init(Composers.UserTags);
             AppendUInt32(user_id);
             AppendInt32(Tags.Rows.Count);
             foreach (DataRow row in Tags.Rows)

@@ -1,5 +1,6 @@
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -9,13 +10,13 @@ namespace Zaltatro.Source.Packets
         {
             get
             {
-                return 3181;
+                return Events.GiftWrappingConfiguration;
             }
         }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
-            Init(1278);
+            Init(Composers.GiftWrapping);
             AppendBool(true); // isWrappingEnabled
             AppendInt32(5); // wrappingPrice
             AppendInt32(10); // numStickerPieces

@@ -4,12 +4,13 @@ using Zaltatro.Source.Sessions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
     class GroupInfo : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 3405; } }
+        public int Id { get { return Events.GroupInfo; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
@@ -20,7 +21,7 @@ namespace Zaltatro.Source.Packets
                 return;
             List<GroupMembership> Membership = GroupManager.Parse(Session.User._id).FindAll(m => m.GroupId == GroupId);
             bool HasMembership = Membership != null && Membership.Count > 0;
-            Init(1681);
+            Init(Composers.GroupInfo);
             AppendInt32(GroupId);
             AppendBool(true);
             AppendInt32(0);

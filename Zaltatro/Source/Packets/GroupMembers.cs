@@ -1,11 +1,12 @@
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
     class GroupMembers : ServerMessage, IMessageEvent
     {
-        public int Id { get { return 1916; } }
+        public int Id { get { return Events.GroupMembers; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {

@@ -2,12 +2,13 @@ namespace Zaltatro.Source.Packets
 {
     using Zaltatro.Source.Sessions;
     using Zaltatro.Source.Messages;
+    using HabboEvents;
 
     public class HighestScoredRooms : ServerMessage, IMessageEvent
     {
         public int Id
         {
-            get { return 2317; }
+            get { return Events.NavigatorHighestScored; }
         }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)

@@ -2,6 +2,7 @@ using System;
 using Zaltatro.Source.Sessions;
 using HabboCodificación;
 using Zaltatro.Source.Messages;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -9,7 +10,7 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 2416; }
+            get { return Events.InitCrypto; }
         }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
@@ -24,7 +25,7 @@ namespace Zaltatro.Source.Packets
             string prime =  ((DiffieHellman)Session.Crypto).Prime.ToString();
             string generator =((DiffieHellman)Session.Crypto).Generator.ToString();
             HarmonyEnvironment.SulakeBannerTokens.Add(randomString,string.Format("{0}:{1}",prime,generator));
-            Init(3511);
+            Init(Composers.RsaSecretToken);
             AppendStringWithBreak(randomString);
             AppendBool(false);
             Session.Write(ToByteArray());

@@ -1,6 +1,7 @@
 using HabboCodificación;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -8,7 +9,7 @@ namespace Zaltatro.Source.Packets
 	{
 		public int Id
 		{
-			get { return 1504; }
+			get { return Events.InitRc4; }
 		}
 
 		public void Invoke(SessionComponent Session, ClientMessage Msg)
@@ -21,7 +22,7 @@ namespace Zaltatro.Source.Packets
 			}
 			string serverPublicKey = ((DiffieHellman)Session.Crypto).PublicKey.ToString();
 
-			Init(2325);
+			Init(Composers.PublicKey);
 			AppendStringWithBreak(serverPublicKey);
 			Session.Write(ToByteArray());
 		}

@@ -3,6 +3,7 @@ using System.Globalization;
 
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Game.Rooms;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -10,7 +11,7 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 3117; }
+            get { return Events.RoomInteractFurni; }
         }
         public void Invoke(Sessions.SessionComponent Session, ClientMessage Msg)
         {

@@ -2,6 +2,7 @@ using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
 using Zaltatro.Source.Game.Shop;
 using Zaltatro.Source.Database;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -9,12 +10,12 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 2756; }
+            get { return Events.MarketplaceConfiguration; }
         }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
-            Init(2401);
+            Init(Composers.MarketplaceConfiguration);
             AppendBool(true);
             AppendInt32(1);
             AppendInt32(0);

@@ -8,6 +8,7 @@ using Zaltatro.Source.Messages;
 using Zaltatro.Source.Game.Rooms;
 using Zaltatro.Source.Game.Furniture;
 using Zaltatro.Source.Game.Users;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -15,7 +16,7 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 3877; }
+            get { return Events.PlaceItem; }
         }
         public void Invoke(Sessions.SessionComponent Session, ClientMessage Msg)
         {
@@ -40,7 +41,7 @@ namespace Zaltatro.Source.Packets
                     Session.Room.Wallpaper = item.Extradata;
                     HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE rooms SET wallpaper = '" + MySqlHelper.EscapeString(Session.Room.Wallpaper ?? "") + "' WHERE id = '" + Session.Room.Id + "'");
 
-                    Init(1899);
+                    Init(Composers.RoomDecoration);
                     AppendStringWithBreak("wallpaper");
                     AppendStringWithBreak(Session.Room.Wallpaper);
                     Send(Session);
@@ -52,7 +53,7 @@ namespace Zaltatro.Source.Packets
                     Session.Room.Floor = item.Extradata;
                     HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE rooms SET floor = '" + MySqlHelper.EscapeString(Session.Room.Floor ?? "") + "' WHERE id = '" + Session.Room.Id + "'");
 
-                    Init(1899);
+                    Init(Composers.RoomDecoration);
                     AppendStringWithBreak("floor");
                     AppendStringWithBreak(Session.Room.Floor);
                     Send(Session);
@@ -64,7 +65,7 @@ namespace Zaltatro.Source.Packets
                     Session.Room.Landscape = item.Extradata;
                     HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE rooms SET landscape = '" + MySqlHelper.EscapeString(Session.Room.Landscape ?? "") + "' WHERE id = '" + Session.Room.Id + "'");
 
-                    Init(1899);
+                    Init(Composers.RoomDecoration);
                     AppendStringWithBreak("landscape");
                     AppendStringWithBreak(Session.Room.Landscape);
                     Send(Session);
@@ -116,7 +117,7 @@ namespace Zaltatro.Source.Packets
                 else { Session.Room.Furniture[new KeyValuePair<int, int>(x, y)].Add(item); }
 
 
-                Init(3463);
+                Init(Composers.PlaceItem);
                 AppendUInt32(itm_id);
                 AppendInt32(b.SpriteId);
                 AppendInt32(int.Parse(args[1].ToString()));

@@ -5,6 +5,7 @@ using Zaltatro.Source.Game.Furniture;
 using Zaltatro.Source.Game.Shop;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -14,7 +15,7 @@ namespace Zaltatro.Source.Packets
         {
             get
             {
-                return 632;
+                return Events.RecyclerPrizesInit;
             }
         }
 

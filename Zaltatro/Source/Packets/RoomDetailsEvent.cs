@@ -4,13 +4,14 @@ using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
 using Zaltatro.Source.Game.Rooms;
 using MySql.Data.MySqlClient;
+using HabboEvents;
 
 
 namespace Zaltatro.Source.Packets
 {
     class RoomDetailsEvent : ServerMessage
     {
-        public int Id { get { return 2401; } }
+        public int Id { get { return Events.ModToolRoomInfo; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
@@ -23,7 +24,7 @@ namespace Zaltatro.Source.Packets
 
             RoomData Room = RoomData.Parse(dRow);
 
-            Init(3335);
+            Init(Composers.RoomInformation);
 
             AppendUInt32(RoomId);
             AppendInt32(0);

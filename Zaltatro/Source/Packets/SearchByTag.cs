@@ -1,6 +1,7 @@
 using Zaltatro.Source.Sessions;
 using Zaltatro.Source.Messages;
 using MySql.Data.MySqlClient;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -8,7 +9,7 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 2598; }
+            get { return Events.NavigatorSearchByTag; }
         }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Zaltatro.Source.Database;
 using System.Data;
 using System.Linq;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -12,7 +13,7 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 668; }
+            get { return Events.NavigatorPopularTags; }
         }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
@@ -45,7 +46,7 @@ namespace Zaltatro.Source.Packets
             });
 
             // The count is written before the pairs and equals the number of distinct tags.
-            Init(3553);
+            Init(Composers.PopularTags);
             this.AppendInt32(keyValueTags.Count());
             foreach (KeyValuePair<string, int> kvp in keyValueTags)
             {

@@ -1,5 +1,6 @@
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -8,12 +9,12 @@ namespace Zaltatro.Source.Packets
         #region Public Methods
         public int Id
         {
-            get { return 2382; }
+            get { return Events.GameCenterInit; }
         }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
-            Init(1120);
+            Init(Composers.GameCenterGames);
             AppendInt32(2);
             AppendInt32(0);
             AppendStringWithBreak("snowwar");
@@ -27,7 +28,7 @@ namespace Zaltatro.Source.Packets
             AppendStringWithBreak("http://127.0.0.1/R63/c_images/gamecenter_basejump/");
             Send(Session);
 
-            Init(2330);
+            Init(Composers.GameCenterAchievements);
             AppendInt32(0);
             AppendInt32(1);
             AppendInt32(1);
@@ -46,7 +47,7 @@ namespace Zaltatro.Source.Packets
             AppendStringWithBreak("");
             Send(Session);
 
-            Init(3839);
+            Init(Composers.GameCenterPlayNowButton);
             AppendInt32(0);
             AppendInt32(-1);
             AppendInt32(0);

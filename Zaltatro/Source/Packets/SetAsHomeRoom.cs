@@ -1,6 +1,7 @@
 using System;
 
 using Zaltatro.Source.Messages;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -8,7 +9,7 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 1062; }
+            get { return Events.SetHomeRoom; }
         }
         public void Invoke(Sessions.SessionComponent Session, ClientMessage Msg)
         {
@@ -16,7 +17,7 @@ namespace Zaltatro.Source.Packets
             Session.User._homeRoom = room_id;
             HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET home_room = '" + room_id + "' WHERE id = '" + Session.User._id + "'");
 
-            Init(1824);
+            Init(Composers.HomeRoom);
             AppendUInt32(Session.User._homeRoom);
             AppendUInt32(Session.User._homeRoom);
             Send(Session);

@@ -6,6 +6,7 @@ using MySql.Data.MySqlClient;
 
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Game.Rooms;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -13,7 +14,7 @@ namespace Zaltatro.Source.Packets
     {
         public int Id
         {
-            get { return 2715; }
+            get { return Events.SetRoomSettings; }
         }
         public void Invoke(Sessions.SessionComponent Session, ClientMessage Msg)
         {
@@ -85,14 +86,14 @@ namespace Zaltatro.Source.Packets
               ", wallthickness = " + Data.WallThickness + " WHERE id = " + Data.Id);
             Session.Room = Data;
 
-            Init(1225);
+            Init(Composers.RoomSettings);
             AppendBool(false);
             Session.Room.Serialize(this);
             for (int i = 0; i < 4; i++) { AppendInt32(0); }
             AppendBool(true);
             Send(Session);
 
-            Init(1810);
+            Init(Composers.RoomExtras);
             AppendBool(Session.Room.AllowHidewall);
             AppendInt32(Session.Room.WallThickness);
             AppendInt32(Session.Room.FloorThickness);

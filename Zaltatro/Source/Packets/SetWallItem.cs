@@ -4,13 +4,14 @@ using Zaltatro.Source.Sessions;
 using Zaltatro.Source.Game.Rooms;
 using Zaltatro.Source.Game.Furniture;
 using MySql.Data.MySqlClient;
+using HabboEvents;
 
 
 namespace Zaltatro.Source.Packets
 {
     class SetWallItem : ServerMessage
     {
-        public int Id { get { return 3877; } }
+        public int Id { get { return Events.PlaceItem; } }
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
@@ -33,7 +34,7 @@ namespace Zaltatro.Source.Packets
                 HarmonyEnvironment.dbManager.getOutput<Action>("INSERT INTO room_items (id,room_id,base_item,extra_data,x,y,z,rot) VALUES ('" + ItemId + "', '" + Session.Room.Id + "', '" + (uint)dRow["base_item"] + "', '" + MySqlHelper.EscapeString(dRow["extra_data"].ToString()) + "', '" + int.Parse(Data2[1]) + "', '" + int.Parse(Data2[2]) + "', '0', '" + int.Parse(Data2[3]) + "')");
                 Session.User.InventoryComponent.removeItem(ItemId);
 
-                Init(3463);
+                Init(Composers.PlaceItem);
                 AppendUInt32(ItemId);
                 AppendInt32(Furni.SpriteId);
                 AppendInt32(int.Parse(Data2[1]));
@@ -51,7 +52,7 @@ namespace Zaltatro.Source.Packets
                 Send(Session);
 
                 HarmonyEnvironment.dbManager.getOutput<Action>("DELETE FROM user_items WHERE id = '" + ItemId + "'");
-                Init(1482);
+                Init(Composers.UpdateInventory);
                 Send(Session);
             }
         }

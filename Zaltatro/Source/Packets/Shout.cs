@@ -4,6 +4,7 @@ using Zaltatro.Source.Game.Furniture;
 using Zaltatro.Source.Game.Rooms;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
+using HabboEvents;
 
 
 namespace Zaltatro.Source.Packets
@@ -20,7 +21,7 @@ namespace Zaltatro.Source.Packets
 		{
 			get
 			{
-				return 1189;
+				return Events.Shout;
 			}
 		}
 

@@ -2,6 +2,7 @@ using Zaltatro.Source.Game.Furniture;
 using Zaltatro.Source.Game.Rooms;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -17,7 +18,7 @@ namespace Zaltatro.Source.Packets
 		{
 			get
 			{
-				return 2130;
+				return Events.ShowSpeechBubble;
 			}
 		}
 
@@ -28,7 +29,7 @@ namespace Zaltatro.Source.Packets
 		/// <param name="Msg">Msg</param>
 		public void Invoke(SessionComponent Session, ClientMessage Msg)
 		{
-			Init(583);
+			Init(Composers.SpeechBubble);
 			AppendUInt32(Session.User._id);
 			AppendInt32(1);
 			Send(Session);

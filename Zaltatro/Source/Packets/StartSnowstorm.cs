@@ -4,6 +4,7 @@ using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
 using Zaltatro.Source.Virtual;
 using Zaltatro.Source.Game.Rooms;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -16,7 +17,7 @@ namespace Zaltatro.Source.Packets
         {
             get
             {
-                return 267;
+                return Events.StartSnowstormGame;
             }
         }
         /// <summary>
@@ -127,7 +128,7 @@ namespace Zaltatro.Source.Packets
         {
             get
             {
-                return 3286;
+                return Events.ChatSnowstorm;
             }
         }
 
@@ -154,12 +155,12 @@ namespace Zaltatro.Source.Packets
         {
             get
             {
-                return 1691;
+                return Events.CatalogueInit;
             }
         }
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
-            Init(2746);
+            Init(Composers.CatalogTabs);
             AppendBool(true);
             AppendInt32(0);
             AppendInt32(0);

@@ -4,6 +4,7 @@ using Zaltatro.Source.Game.Furniture;
 using Zaltatro.Source.Game.Rooms;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -19,7 +20,7 @@ namespace Zaltatro.Source.Packets
 		{
 			get
 			{
-				return 3027;
+				return Events.Chat;
 			}
 		}
 

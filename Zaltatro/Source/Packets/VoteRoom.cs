@@ -2,6 +2,7 @@ using System;
 using Zaltatro.Source.Game.Rooms;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
+using HabboEvents;
 
 
 namespace Zaltatro.Source.Packets
@@ -12,7 +13,7 @@ namespace Zaltatro.Source.Packets
 		{
 			get
 			{
-				return 2783;
+				return Events.VoteRoom;
 			}
 		}
 		
@@ -26,7 +27,7 @@ namespace Zaltatro.Source.Packets
 			Session.VotedRooms.Add(Session.Room.Id);
 			HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE rooms SET score = '" + Session.Room.Score + "' WHERE id = '" + Session.Room.Id + "'");
 
-			Init(1272);
+			Init(Composers.RoomScore);
 			AppendInt32(Session.Room.Score);
 			AppendBool((Session.Room.Owner == Session.User._username ? false : Session.VotedRooms.Contains(Session.Room.Id) ? false : true));
 			Send(Session);

@@ -7,6 +7,7 @@ using Zaltatro.Source.Game.Rooms.Pathfinder;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
 using Zaltatro.Source.Database;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -27,7 +28,7 @@ namespace Zaltatro.Source.Packets
 		{
 			get
 			{
-				return 3514;
+				return Events.Walk;
 			}
 		}
 

@@ -2,6 +2,7 @@ using Zaltatro.Source.Game.Furniture;
 using Zaltatro.Source.Game.Rooms;
 using Zaltatro.Source.Messages;
 using Zaltatro.Source.Sessions;
+using HabboEvents;
 
 namespace Zaltatro.Source.Packets
 {
@@ -17,7 +18,7 @@ namespace Zaltatro.Source.Packets
 		{
 			get
 			{
-				return 2019;
+				return Events.Whisper;
 			}
 		}
 

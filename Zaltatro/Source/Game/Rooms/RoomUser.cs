@@ -5,6 +5,7 @@ using Zaltatro.Source.Virtual;
 using Zaltatro.Source.Sessions;
 using System.Data;
 using MySql.Data.MySqlClient;
+using HabboEvents;
 
 namespace Zaltatro.Source.Game.Rooms
 {
@@ -46,7 +47,7 @@ namespace Zaltatro.Source.Game.Rooms
         {
             var Message = new ServerMessage();
 
-            Message.Init(656);
+            Message.Init(Composers.RoomUserState);
             Message.AppendUInt32(1);
             Message.AppendUInt32(Session.User._id);
             Message.AppendInt32(Session.RoomUser.X);
@@ -150,7 +151,7 @@ namespace Zaltatro.Source.Game.Rooms
 
         public void UnIdle()
         {
-            ServerMessage Message = new ServerMessage(2575);
+            ServerMessage Message = new ServerMessage(Composers.Idle);
             Message.AppendUInt32(Session.User._id);
             Message.AppendBool(false);
             Session.Room.SendToRoom(Message);

@@ -8,6 +8,7 @@ using Zaltatro.Source.Game.Shop;
 using Zaltatro.Source.Game.Furniture;
 using Zaltatro.Source.Game.Pets;
 using MySql.Data.MySqlClient;
+using HabboEvents;
 
 namespace Zaltatro.Source.Game.Users.Inventory
 {
@@ -52,7 +53,7 @@ namespace Zaltatro.Source.Game.Users.Inventory
                 newp.SerializeInventory(I);
                 I.Send(Session);
 
-                I = new ServerMessage(495);
+                I = new ServerMessage(Composers.PurchaseDone);
                 I.AppendUInt32(Item.Id);
                 I.AppendStringWithBreak(Item.CatalogName); //Name
                 I.AppendInt32(Item.CostCredits); //Credits
@@ -69,7 +70,7 @@ namespace Zaltatro.Source.Game.Users.Inventory
                 I.AppendInt32(1);
                 I.Send(Session);
 
-                Message.Init(753);
+                Message.Init(Composers.InventoryNewItems);
                 Message.AppendInt32(1);
                 Message.AppendInt32(3);
                 Message.AppendInt32(1);
@@ -93,7 +94,7 @@ namespace Zaltatro.Source.Game.Users.Inventory
                     Type = 4;
                 if (furni.Type == "r")
                     Type = 5;
-                Message.Init(753);
+                Message.Init(Composers.InventoryNewItems);
                 Message.AppendInt32(1);
                 Message.AppendInt32(Type);
                 Message.AppendInt32(1);
@@ -142,13 +143,13 @@ namespace Zaltatro.Source.Game.Users.Inventory
         internal ServerMessage removeItem(uint Id)
         {
             Items.Remove(Id);
-            ServerMessage Message = new ServerMessage(1482);
+            ServerMessage Message = new ServerMessage(Composers.UpdateInventory);
             return Message;
         }
         internal ServerMessage removePet(uint Id)
         {
             Pets.Remove(Pets.Where(i => i.ID == Id).First());
-            ServerMessage Message = new ServerMessage(1482);
+            ServerMessage Message = new ServerMessage(Composers.UpdateInventory);
             return Message;
         }
     }
