@@ -19,7 +19,7 @@ namespace HabboCodificación
 
         public void Init(byte[] key)
         {
-            int num = key.Length;
+            int keyLength = key.Length;
             this.i = 0;
             while (this.i < 0x100)
             {
@@ -30,7 +30,7 @@ namespace HabboCodificación
             this.j = 0;
             while (this.i < 0x100)
             {
-                this.j = ((this.j + this.Table[this.i]) + key[this.i % num]) % 0x100;
+                this.j = ((this.j + this.Table[this.i]) + key[this.i % keyLength]) % 0x100;
                 this.Swap(this.i, this.j);
                 this.i++;
             }
@@ -40,23 +40,22 @@ namespace HabboCodificación
 
         public void Swap(int a, int b)
         {
-            int num = this.Table[a];
+            int temp = this.Table[a];
             this.Table[a] = this.Table[b];
-            this.Table[b] = num;
+            this.Table[b] = temp;
         }
 
         public byte[] Decipher(byte[] bytes)
         {
             int index = 0;
             byte[] buffer = new byte[bytes.Length];
-            int num2 = 0;
             for (int i = 0; i < bytes.Length; i++)
             {
                 this.i = (this.i + 1) % 0x100;
                 this.j = (this.j + this.Table[this.i]) % 0x100;
                 this.Swap(this.i, this.j);
                 index = (this.Table[this.i] + this.Table[this.j]) % 0x100;
-                buffer[num2++] = (byte)(bytes[i] ^ this.Table[index]);
+                buffer[i] = (byte)(bytes[i] ^ this.Table[index]);
             }
             return buffer;
         }

@@ -74,47 +74,47 @@ namespace Zaltatro.Source.Core
 
         public void GIVE_CREDITS(SessionComponent Session, String[] args)
         {
-            string sender = args[0];
+            string username = args[0];
             int credits = int.Parse(args[1]);
-            uint intID = HarmonyEnvironment.dbManager.getOutput<uint>("SELECT id FROM users WHERE username = '" + MySqlHelper.EscapeString(sender) + "'");
-            if (!HarmonyEnvironment.Sessions.ContainsKey(intID))
+            uint UserId = HarmonyEnvironment.dbManager.getOutput<uint>("SELECT id FROM users WHERE username = '" + MySqlHelper.EscapeString(username) + "'");
+            if (!HarmonyEnvironment.Sessions.ContainsKey(UserId))
             {
-                int existing = HarmonyEnvironment.dbManager.getOutput<int>("SELECT credits FROM users WHERE id = '" + intID + "'");
+                int existing = HarmonyEnvironment.dbManager.getOutput<int>("SELECT credits FROM users WHERE id = '" + UserId + "'");
                 int output = (existing + credits);
 
-                HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET credits = '" + output + "' WHERE id = '" + intID + "'");
+                HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET credits = '" + output + "' WHERE id = '" + UserId + "'");
             }
             else
             {
-                int users_credits = HarmonyEnvironment.Sessions[intID].User._credits;
+                int users_credits = HarmonyEnvironment.Sessions[UserId].User._credits;
                 int Total = (users_credits + credits);
-                HarmonyEnvironment.Sessions[intID].User._credits = Total;
-                HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET credits = '" + Total + "' WHERE id = '" + intID + "'");
-                new GetPurse().Invoke(HarmonyEnvironment.Sessions[intID], null);
-                HarmonyEnvironment.Sessions[intID].sendAlert("You received {0} credits from the staff member {1}", "", credits, Session.User._username);
+                HarmonyEnvironment.Sessions[UserId].User._credits = Total;
+                HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET credits = '" + Total + "' WHERE id = '" + UserId + "'");
+                new GetPurse().Invoke(HarmonyEnvironment.Sessions[UserId], null);
+                HarmonyEnvironment.Sessions[UserId].sendAlert("You received {0} credits from the staff member {1}", "", credits, Session.User._username);
             }
         }
 
         public void GIVE_PIXELS(SessionComponent Session, String[] args)
         {
-            string sender = args[0];
+            string username = args[0];
             int pixels = int.Parse(args[1]);
-            uint intID = HarmonyEnvironment.dbManager.getOutput<uint>("SELECT id FROM users WHERE username = '" + MySqlHelper.EscapeString(sender) + "'");
-            if (!HarmonyEnvironment.Sessions.ContainsKey(intID))
+            uint UserId = HarmonyEnvironment.dbManager.getOutput<uint>("SELECT id FROM users WHERE username = '" + MySqlHelper.EscapeString(username) + "'");
+            if (!HarmonyEnvironment.Sessions.ContainsKey(UserId))
             {
-                int existing = HarmonyEnvironment.dbManager.getOutput<int>("SELECT activity_points FROM users WHERE id = '" + intID + "'");
+                int existing = HarmonyEnvironment.dbManager.getOutput<int>("SELECT activity_points FROM users WHERE id = '" + UserId + "'");
                 int output = (existing + pixels);
 
-                HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET activity_points = '" + output + "' WHERE id = '" + intID + "'");
+                HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET activity_points = '" + output + "' WHERE id = '" + UserId + "'");
             }
             else
             {
-                int users_credits = HarmonyEnvironment.Sessions[intID].User._activityPoints;
-                int Total = (users_credits + pixels);
-                HarmonyEnvironment.Sessions[intID].User._activityPoints = Total;
-                HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET activity_points = '" + Total + "' WHERE id = '" + intID + "'");
-                HarmonyEnvironment.Sessions[intID].SendPacket(HarmonyEnvironment.Sessions[intID].User.UpdatePixels(pixels));
-                HarmonyEnvironment.Sessions[intID].sendAlert("You received {0} pixels from the staff member {1}", "", pixels, Session.User._username);
+                int users_pixels = HarmonyEnvironment.Sessions[UserId].User._activityPoints;
+                int Total = (users_pixels + pixels);
+                HarmonyEnvironment.Sessions[UserId].User._activityPoints = Total;
+                HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET activity_points = '" + Total + "' WHERE id = '" + UserId + "'");
+                HarmonyEnvironment.Sessions[UserId].SendPacket(HarmonyEnvironment.Sessions[UserId].User.UpdatePixels(pixels));
+                HarmonyEnvironment.Sessions[UserId].sendAlert("You received {0} pixels from the staff member {1}", "", pixels, Session.User._username);
             }
         }
 
@@ -126,14 +126,13 @@ namespace Zaltatro.Source.Core
             try
             {
 
-                string talk = Talk;
                 var Params = Talk.Split(' ');
                 var Command = Params[0].Substring(1);
                 var Args = new string[] { };
 
                 if (Params.Length > 1)
                 {
-                    var Rest = talk.Substring(Params[0].Length + 1).TrimStart(' ');
+                    var Rest = Talk.Substring(Params[0].Length + 1).TrimStart(' ');
 
                     Args = Rest.Split(' ');
                 }

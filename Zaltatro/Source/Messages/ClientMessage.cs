@@ -16,11 +16,11 @@ namespace Zaltatro.Source.Messages
         private int HeaderReader = 0;
         #endregion
 
-        public ClientMessage(byte[] zLen, byte[] zHead, byte[] zContent)
+        public ClientMessage(byte[] LengthBytes, byte[] HeaderBytes, byte[] ContentBytes)
         {
-            Header.AddRange(zLen);
-            Header.AddRange(zHead);
-            Content.AddRange(zContent);
+            Header.AddRange(LengthBytes);
+            Header.AddRange(HeaderBytes);
+            Content.AddRange(ContentBytes);
         }
 
         #region Public Methods

@@ -35,14 +35,14 @@ namespace Zaltatro.Source.Network
         }
         private void StartAccept()
         {
-            this.Socket.BeginAcceptTcpClient(new AsyncCallback(BeginAccept), null);
+            this.Socket.BeginAcceptTcpClient(new AsyncCallback(EndAccept), null);
         }
-        private void BeginAccept(IAsyncResult iar)
+        private void EndAccept(IAsyncResult iar)
         {
             var client = this.Socket.EndAcceptTcpClient(iar);
             if (client != null)
             {
-                var Session = new SessionComponent(Id, client);
+                new SessionComponent(Id, client);
                 ++Id;
             }
             this.StartAccept();

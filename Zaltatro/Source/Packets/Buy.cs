@@ -24,11 +24,11 @@ namespace Zaltatro.Source.Packets
 
             if (!HarmonyEnvironment.Game.ShopManager.Products.ContainsKey(item)) return;
 
-            var s = HarmonyEnvironment.Game.ShopManager.Products[item];
+            var Product = HarmonyEnvironment.Game.ShopManager.Products[item];
 
             cataloguePages Page = HarmonyEnvironment.Game.ShopManager.Pages[page];
 
-            if (s.PageId != Page.Id || !Page.Enabled) return;
+            if (Product.PageId != Page.Id || !Page.Enabled) return;
 
             if (Page.Min_Rank > Session.User._rank)
             {
@@ -39,33 +39,33 @@ namespace Zaltatro.Source.Packets
             Game.Furniture.BaseFurniture fur = new BaseFurniture();
             try
             {
-                fur = s.getBaseItem(uint.Parse(s.ItemIds[0]));
+                fur = Product.getBaseItem(uint.Parse(Product.ItemIds[0]));
             }
             catch (Exception e) { Console.WriteLine(e); return; }
 
-            if (Session.User._credits < s.CostCredits || Session.User._activityPoints < s.CostPixels || Session.User._crystals < s.CostCrystal)
+            if (Session.User._credits < Product.CostCredits || Session.User._activityPoints < Product.CostPixels || Session.User._crystals < Product.CostCrystal)
             {
                 Session.sendAlert("Not enough credits, pixels or crystals");
                 return;
             }
-            if (s.CostCredits > 0)
+            if (Product.CostCredits > 0)
             {
-                Session.User._credits -= s.CostCredits;
+                Session.User._credits -= Product.CostCredits;
                 HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET credits = '" + Session.User._credits + "' WHERE id = '" + Session.User._id + "'");
                 Init(Composers.CreditsBalance);
                 AppendStringWithBreak(Session.User._credits + ".0");
                 Send(Session);
             }
-            if (s.CostPixels > 0)
+            if (Product.CostPixels > 0)
             {
-                Session.User._activityPoints -= s.CostPixels;
+                Session.User._activityPoints -= Product.CostPixels;
                 HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET activity_points = '" + Session.User._activityPoints + "' WHERE id = '" + Session.User._id + "'");
-                Session.SendPacket(Session.User.UpdatePixels(-s.CostPixels));
+                Session.SendPacket(Session.User.UpdatePixels(-Product.CostPixels));
             }
 
-            if (s.CatalogName.Contains("a0 pet"))
+            if (Product.CatalogName.Contains("a0 pet"))
             {
-                Session.User.InventoryComponent.AddItem(s, uint.Parse(s.ItemIds[0]), extraData);
+                Session.User.InventoryComponent.AddItem(Product, uint.Parse(Product.ItemIds[0]), extraData);
             }
             else
             {
@@ -73,10 +73,10 @@ namespace Zaltatro.Source.Packets
                 Send(Session);
                 Init(Composers.PurchaseDone);
                 AppendUInt32(item);
-                AppendStringWithBreak(s.CatalogName);
-                AppendInt32(s.CostCredits);
-                AppendInt32(s.CostPixels > 0 ? s.CostPixels : s.CostCrystal);
-                AppendInt32(s.CostCrystal > 0 ? 105 : 0);
+                AppendStringWithBreak(Product.CatalogName);
+                AppendInt32(Product.CostCredits);
+                AppendInt32(Product.CostPixels > 0 ? Product.CostPixels : Product.CostCrystal);
+                AppendInt32(Product.CostCrystal > 0 ? 105 : 0);
                 AppendBool(true); // claimable
                 AppendInt32(1);
                 AppendStringWithBreak(fur.Type); // item type
@@ -88,7 +88,7 @@ namespace Zaltatro.Source.Packets
                 AppendInt32(1);
                 Send(Session);
 
-                for (int i = 0; i < int.Parse(s.Amounts[0]); i++) Session.User.InventoryComponent.AddItem(s, uint.Parse(s.ItemIds[0]), extraData);
+                for (int i = 0; i < int.Parse(Product.Amounts[0]); i++) Session.User.InventoryComponent.AddItem(Product, uint.Parse(Product.ItemIds[0]), extraData);
                 Init(Composers.UpdateInventory);
                 Send(Session);
             }

@@ -121,26 +121,26 @@ namespace Zaltatro.Source.Packets
 			AppendStringWithBreak("Harmony");
 			Send(Session);
 
-			var g = Session.Room.GroupId > 0 ? GroupManager.Parse(Session.Room.GroupId) : null;
-			if (g != null)
+			var RoomGroup = Session.Room.GroupId > 0 ? GroupManager.Parse(Session.Room.GroupId) : null;
+			if (RoomGroup != null)
 			{
 
 				Init(Composers.GroupInfo);
 				AppendInt32(Session.Room.GroupId);
 				AppendBool(true);
 				AppendInt32(0);
-				AppendStringWithBreak(g.Name);
-				AppendStringWithBreak(g.Description);
-				AppendStringWithBreak(g.Badge);
-				AppendInt32(g.RoomId);
-				AppendStringWithBreak(HarmonyEnvironment.dbManager.getOutput<string>("SELECT caption FROM rooms WHERE id = '" + g.RoomId + "'"));
+				AppendStringWithBreak(RoomGroup.Name);
+				AppendStringWithBreak(RoomGroup.Description);
+				AppendStringWithBreak(RoomGroup.Badge);
+				AppendInt32(RoomGroup.RoomId);
+				AppendStringWithBreak(HarmonyEnvironment.dbManager.getOutput<string>("SELECT caption FROM rooms WHERE id = '" + RoomGroup.RoomId + "'"));
 				AppendInt32(1);//groupRank
-				AppendInt32(HarmonyEnvironment.dbManager.getOutput<DataTable>("SELECT * FROM groups_memberships WHERE groupid = '" + g.Id + "'").Rows.Count);
+				AppendInt32(HarmonyEnvironment.dbManager.getOutput<DataTable>("SELECT * FROM groups_memberships WHERE groupid = '" + RoomGroup.Id + "'").Rows.Count);
 				AppendBool(false);//hasChat
-				AppendStringWithBreak(g.Created);
+				AppendStringWithBreak(RoomGroup.Created);
 				AppendBool(false);//canMembersDecorate
 				AppendBool(false);//isFavorite
-				AppendStringWithBreak(HarmonyEnvironment.dbManager.getOutput<string>("SELECT username FROM users WHERE id = '" + g.OwnerId + "'"));
+				AppendStringWithBreak(HarmonyEnvironment.dbManager.getOutput<string>("SELECT username FROM users WHERE id = '" + RoomGroup.OwnerId + "'"));
 				AppendBool(false);//isMember
 				AppendBool(false);//isBeingDecoratedByMe
 				AppendInt32(0);//status
@@ -165,30 +165,30 @@ namespace Zaltatro.Source.Packets
                 }
 			}
 
-			var floors = new List<RoomItem>();
-			var wallfloors = new List<RoomItem>();
+			var floorItems = new List<RoomItem>();
+			var wallItems = new List<RoomItem>();
 
 			foreach (KeyValuePair<KeyValuePair<int, int>, List<RoomItem>> kvpair in Session.Room.Furniture)
 				foreach (RoomItem i in kvpair.Value)
 					if (i.GetBase().Type == "s")
-						floors.Add(i);
+						floorItems.Add(i);
 					else if (i.GetBase().Type == "i")
-						wallfloors.Add(i);
+						wallItems.Add(i);
 
 			Init(Composers.FloorItems);
 			AppendInt32(1);
 			AppendUInt32(Session.User._id);
 			AppendStringWithBreak(Session.User._username);
-			AppendInt32(floors.Count);
-			floors.ForEach(x => x.Serialize(Session.User._id, this));
+			AppendInt32(floorItems.Count);
+			floorItems.ForEach(x => x.Serialize(Session.User._id, this));
 			Send(Session);
 
 			Init(580);
 			AppendInt32(1);
 			AppendUInt32(Session.User._id);
 			AppendStringWithBreak(Session.User._username);
-			AppendInt32(wallfloors.Count);
-			wallfloors.ForEach(x => x.Serialize(Session.User._id, this));
+			AppendInt32(wallItems.Count);
+			wallItems.ForEach(x => x.Serialize(Session.User._id, this));
 			Send(Session);
             #endregion
         }

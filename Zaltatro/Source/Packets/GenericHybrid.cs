@@ -23,8 +23,8 @@ namespace Zaltatro.Source.Packets
             uint UID = Msg.getUInt32();
             DataRow Row = null;
             HarmonyEnvironment.dbManager.popOutput<DataRow>("SELECT * FROM users WHERE id = '" + UID + "'", out Row);
-            DataRow USER__INFO__ROW = null;
-            HarmonyEnvironment.dbManager.popOutput<DataRow>("SELECT * FROM user_info WHERE user_id = '" + UID + "'", out USER__INFO__ROW);
+            DataRow InfoRow = null;
+            HarmonyEnvironment.dbManager.popOutput<DataRow>("SELECT * FROM user_info WHERE user_id = '" + UID + "'", out InfoRow);
             if (Row == null)
                 return;
             Init(Composers.UserInformation);     
@@ -33,9 +33,9 @@ namespace Zaltatro.Source.Packets
             {
                 AppendStringWithBreak(reader.getString("username"));
                 AppendStringWithBreak("");
-                if (USER__INFO__ROW != null)
+                if (InfoRow != null)
                 {
-                    using (DatabaseReader reader2 = new DatabaseReader(USER__INFO__ROW))
+                    using (DatabaseReader reader2 = new DatabaseReader(InfoRow))
                     {
                         AppendInt32(Cast.getCeilingInt((HarmonyEnvironment.TimeStamp - reader2.getDouble("reg_timestamp")) / 60));
                         AppendInt32(Cast.getCeilingInt((HarmonyEnvironment.TimeStamp - reader2.getDouble("login_timestamp")) / 60));
@@ -47,9 +47,9 @@ namespace Zaltatro.Source.Packets
                     AppendInt32(0);
                 }
                 AppendBool(HarmonyEnvironment.Sessions.ContainsKey(UID));
-                if (USER__INFO__ROW != null)
+                if (InfoRow != null)
                 {
-                    using (DatabaseReader reader2 = new DatabaseReader(USER__INFO__ROW))
+                    using (DatabaseReader reader2 = new DatabaseReader(InfoRow))
                     {
                         AppendInt32(reader2.getInt32("cfhs"));
                         AppendInt32(reader2.getInt32("cfhs_abusive"));

@@ -203,18 +203,18 @@ namespace Zaltatro.Source.Packets
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
-            int u = Msg.getInt32();
+            int user_id = Msg.getInt32();
             bool _in_room = Msg.getBool();
             System.Data.DataRow Row_of_user = null;
-            HarmonyEnvironment.dbManager.popOutput<System.Data.DataRow>("SELECT * FROM users WHERE id = '" + u + "'", out Row_of_user);
+            HarmonyEnvironment.dbManager.popOutput<System.Data.DataRow>("SELECT * FROM users WHERE id = '" + user_id + "'", out Row_of_user);
             if (Row_of_user == null)
             {
-                Session.sendAlert("User with id {0} not found!", "", u);
+                Session.sendAlert("User with id {0} not found!", "", user_id);
                 return;
             }
             VirtualUser user = new VirtualUser(Row_of_user);
             bool virtual_user_is_buddy = Session.User.GetMessenger().HasBuddy(Session.User._id, user._id);
-            bool is_online = HarmonyEnvironment.Sessions.ContainsKey((uint)u);
+            bool is_online = HarmonyEnvironment.Sessions.ContainsKey((uint)user_id);
             System.Collections.Generic.List<Zaltatro.Source.Game.Groups.GroupMembership> groups = Zaltatro.Source.Game.Groups.GroupManager.Parse(user._id);
             Init(Composers.Profile);
             AppendInt32((int)user._id);
@@ -231,9 +231,9 @@ namespace Zaltatro.Source.Packets
             foreach (var group in groups)
             {
                 AppendInt32(group.GroupId);
-                Zaltatro.Source.Game.Groups.Group abused_group = Zaltatro.Source.Game.Groups.GroupManager.Parse(group.GroupId);
-                AppendStringWithBreak(abused_group.Name);
-                AppendStringWithBreak(abused_group.Badge);
+                Zaltatro.Source.Game.Groups.Group group_details = Zaltatro.Source.Game.Groups.GroupManager.Parse(group.GroupId);
+                AppendStringWithBreak(group_details.Name);
+                AppendStringWithBreak(group_details.Badge);
                 AppendStringWithBreak("");
                 AppendStringWithBreak("");
                 AppendBool(group.IsCurrent);
@@ -374,22 +374,22 @@ namespace Zaltatro.Source.Packets
         public int Id {get{return Events.ChangeFigure;}}
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
-            string gz = Msg.getString();
+            string gender = Msg.getString();
             string look = Msg.getString();
             Session.User._look = look;
-            Session.User._gender = gz;
-            HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET look = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(look ?? "") + "', gender = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(gz ?? "") + "' WHERE id = '" + Session.User._id + "'");
+            Session.User._gender = gender;
+            HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE users SET look = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(look ?? "") + "', gender = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(gender ?? "") + "' WHERE id = '" + Session.User._id + "'");
             Init(Composers.RoomUpdateUser);
             AppendInt32(-1);
             AppendStringWithBreak(look);
-            AppendStringWithBreak(gz);
+            AppendStringWithBreak(gender);
             AppendStringWithBreak(Session.User._motto);
             AppendInt32(0);
             Send(Session);
             Init(Composers.RoomUpdateUser);
             AppendUInt32(Session.User._id);
             AppendStringWithBreak(look);
-            AppendStringWithBreak(gz);
+            AppendStringWithBreak(gender);
             AppendStringWithBreak(Session.User._motto);
             AppendInt32(0);
             Send(Session);

@@ -27,7 +27,7 @@ namespace Zaltatro.Source.Packets
             AppendInt32(50);
             AppendInt32(Room.Tags.Count());
 
-            foreach (string q in Room.Tags) { AppendStringWithBreak(q); }
+            foreach (string Tag in Room.Tags) { AppendStringWithBreak(Tag); }
 
             AppendInt32(1);
             AppendInt32(Room.AllowPets ? 1 : 0);

@@ -17,11 +17,11 @@ namespace Zaltatro.Source.Packets
 
             Init(2172);
             AppendInt32(myGroups.Count);
-            foreach (GroupMembership groups in myGroups)
+            foreach (GroupMembership membership in myGroups)
             {
-                Group myGroup = GroupManager.Parse(groups.GroupId);
+                Group myGroup = GroupManager.Parse(membership.GroupId);
 
-                AppendInt32(groups.GroupId);
+                AppendInt32(membership.GroupId);
                 AppendStringWithBreak(myGroup.Name);
                 AppendStringWithBreak(myGroup.Badge);
                 AppendStringWithBreak(myGroup.Colors[0]);

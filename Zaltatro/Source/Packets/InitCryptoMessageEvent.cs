@@ -16,12 +16,12 @@ namespace Zaltatro.Source.Packets
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
             String randomString = new BigInteger(DiffieHellman.GenerateRandomHexString(15), 16).ToString();
-            string habbo_PRIME = HarmonyEnvironment.Configuration["rsa.n"];
-            string habbo_PUBLIC = HarmonyEnvironment.Configuration["rsa.d"];
-            BigInteger Rsapub = new BigInteger(habbo_PRIME, 16);
-            BigInteger Rsaprv = new BigInteger(3L);
-            BigInteger Habbopub = new BigInteger(habbo_PUBLIC, 16);
-            Session.Crypto = new HabboCrypto(Rsapub, Rsaprv, Habbopub);
+            string Modulus = HarmonyEnvironment.Configuration["rsa.n"];
+            string PrivateExponent = HarmonyEnvironment.Configuration["rsa.d"];
+            BigInteger N = new BigInteger(Modulus, 16);
+            BigInteger E = new BigInteger(3L);
+            BigInteger D = new BigInteger(PrivateExponent, 16);
+            Session.Crypto = new HabboCrypto(N, E, D);
             string prime =  ((DiffieHellman)Session.Crypto).Prime.ToString();
             string generator =((DiffieHellman)Session.Crypto).Generator.ToString();
             HarmonyEnvironment.SulakeBannerTokens.Add(randomString,string.Format("{0}:{1}",prime,generator));

@@ -28,8 +28,8 @@ namespace Zaltatro.Source.Packets
             }
 
             Init(402);
-            var ite = new RoomItem(HarmonyEnvironment.dbManager.getOutput<System.Data.DataRow>("SELECT * FROM room_items WHERE id = '" + item_id + "'"));
-            ite.Serialize(Session.User._id, this);
+            var Item = new RoomItem(HarmonyEnvironment.dbManager.getOutput<System.Data.DataRow>("SELECT * FROM room_items WHERE id = '" + item_id + "'"));
+            Item.Serialize(Session.User._id, this);
             Send(Session);
         }
     }

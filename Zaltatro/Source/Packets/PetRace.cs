@@ -13,14 +13,14 @@ namespace Zaltatro.Source.Packets
 
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
-            string itemIdd = Msg.getString();
+            string catalogName = Msg.getString();
 
-            int itemId = int.Parse(itemIdd.Split(' ')[1].Replace("pet", ""));
+            int itemId = int.Parse(catalogName.Split(' ')[1].Replace("pet", ""));
 
             DataTable colors = HarmonyEnvironment.dbManager.getOutput<DataTable>("SELECT * FROM pets_racesoncatalogue WHERE raceid = '" + itemId + "'");
 
             Init(2357);
-            AppendStringWithBreak(itemIdd);
+            AppendStringWithBreak(catalogName);
             AppendInt32(colors.Rows.Count);
 
             foreach (DataRow row in colors.Rows)

@@ -72,10 +72,10 @@ namespace Zaltatro.Source.Packets
                 }
                 else
                 {
-                    BaseFurniture b = new BaseFurniture().Parse((uint)row["baseid"]);
-                    string args_ = ":" + str.Split(':')[1];
+                    BaseFurniture Furni = new BaseFurniture().Parse((uint)row["baseid"]);
+                    string WallPosition = ":" + str.Split(':')[1];
 
-                    HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE items SET roomid = '" + Session.Room.Id + "', wallpos = '" + MySqlHelper.EscapeString(args_) + "' WHERE id = '" + itm_id + "'");
+                    HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE items SET roomid = '" + Session.Room.Id + "', wallpos = '" + MySqlHelper.EscapeString(WallPosition) + "' WHERE id = '" + itm_id + "'");
                     row = HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM items WHERE id = '" + itm_id + "'");
                     item = new RoomItem(row);
                     Session.SendPacket(Session.User.InventoryComponent.removeItem(itm_id));
@@ -90,13 +90,13 @@ namespace Zaltatro.Source.Packets
             else
             {
                 DataRow row = HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM items WHERE id = '" + itm_id + "'");
-                BaseFurniture b = new BaseFurniture().Parse((uint)row["baseid"]);
+                BaseFurniture Furni = new BaseFurniture().Parse((uint)row["baseid"]);
 
                 int x = int.Parse(args[1]);
                 int y = int.Parse(args[2]);
-                int r = int.Parse(args[3]);
+                int rot = int.Parse(args[3]);
 
-                HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE items SET x = '" + x + "', y = '" + y + "', rot = '" + r + "', roomid = '" + Session.Room.Id + "' WHERE id = '" + itm_id + "'");
+                HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE items SET x = '" + x + "', y = '" + y + "', rot = '" + rot + "', roomid = '" + Session.Room.Id + "' WHERE id = '" + itm_id + "'");
                 Session.SendPacket(Session.User.InventoryComponent.removeItem(itm_id));
                 RoomItem item = new RoomItem(HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM items WHERE id = '" + itm_id + "'"));
 
@@ -119,7 +119,7 @@ namespace Zaltatro.Source.Packets
 
                 Init(Composers.PlaceItem);
                 AppendUInt32(itm_id);
-                AppendInt32(b.SpriteId);
+                AppendInt32(Furni.SpriteId);
                 AppendInt32(int.Parse(args[1].ToString()));
                 AppendInt32(int.Parse(args[2].ToString()));
                 AppendInt32(int.Parse(args[3].ToString()));

@@ -28,10 +28,10 @@ namespace Zaltatro.Source.Packets
             int UsersMax = Msg.getInt32();
             int Category = Msg.getInt32();
 
-            int Tags_C = Msg.getInt32();
+            int TagCount = Msg.getInt32();
             List<string> Tags = new List<string>();
 
-            for (int i = 0; i < Tags_C; i++)
+            for (int i = 0; i < TagCount; i++)
             {
                 Tags.Add(Msg.getString());
             }
@@ -64,24 +64,24 @@ namespace Zaltatro.Source.Packets
             Data.FloorThickness = FloorThickness;
             Data.WallThickness = WallThickness;
 
-            string t = "";
-            foreach (string q in Tags) { t = t + q + ";"; }
-            string s;
+            string TagList = "";
+            foreach (string Tag in Tags) { TagList = TagList + Tag + ";"; }
+            string StateName;
             switch (State)
             {
                 case 0:
-                    s = "open";
+                    StateName = "open";
                     break;
                 case 1:
-                    s = "locked";
+                    StateName = "locked";
                     break;
                 default:
-                    s = "password";
+                    StateName = "password";
                     break;
             }
 
             HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE rooms SET caption = '" + MySqlHelper.EscapeString(_Caption) + "', description = '" + MySqlHelper.EscapeString(_Desc) + "', password = '" + MySqlHelper.EscapeString(Password) + "', category = '" +
-                Category + "', state = '" + s + "', tags = '" + MySqlHelper.EscapeString(t) + "', users_max = " + UsersMax + ", allow_pets = '" + (AllowPets ? "1" : "0") + "', allow_pets_eat = " + (EatPets ? "1" : "0") +
+                Category + "', state = '" + StateName + "', tags = '" + MySqlHelper.EscapeString(TagList) + "', users_max = " + UsersMax + ", allow_pets = '" + (AllowPets ? "1" : "0") + "', allow_pets_eat = " + (EatPets ? "1" : "0") +
                 ", allow_walkthrough = " + (Walkthrough ? "1" : "0") + ", allow_hidewall = " + (Data.AllowHidewall ? "1" : "0") + ", floorthickness = " + Data.FloorThickness +
               ", wallthickness = " + Data.WallThickness + " WHERE id = " + Data.Id);
             Session.Room = Data;

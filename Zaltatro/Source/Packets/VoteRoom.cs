@@ -19,7 +19,7 @@ namespace Zaltatro.Source.Packets
 		
 		public void Invoke(SessionComponent Session, ClientMessage Msg)
 		{
-			int God = Msg.getInt32();
+			int Vote = Msg.getInt32();
 			if (Session.VotedRooms.Contains(Session.Room.Id))
 				return;
 

@@ -56,14 +56,14 @@ namespace Zaltatro.Source.Packets
 		{
 			Session.RoomUser.UnIdle();
 
-			int command = Msg.getInt32();
-			int command2 = Msg.getInt32();
+			int goalX = Msg.getInt32();
+			int goalY = Msg.getInt32();
 
 			Session.RoomUser.IsWalking = false; // a walk under way stops at its next step
 			lock (Session.RoomUser)
 			{
-				Session.RoomUser.GoalX = command;
-				Session.RoomUser.GoalY = command2;
+				Session.RoomUser.GoalX = goalX;
+				Session.RoomUser.GoalY = goalY;
 				Session.RoomUser.RequestWalk = true;
 			}
 
@@ -104,8 +104,8 @@ namespace Zaltatro.Source.Packets
 						Session.RoomUser.CompleteWalk = false;
 						int x = Coord.X;
 						int y = Coord.Y;
-						Rotation Roatation = new Rotation();
-						int Rotate = Roatation.Calculate(Session.RoomUser.X, Session.RoomUser.Y, x, y);
+						Rotation Rotation = new Rotation();
+						int Rotate = Rotation.Calculate(Session.RoomUser.X, Session.RoomUser.Y, x, y);
 						Session.RoomUser.Direction = Rotate;
                         if (pathFinder.IsBlocked(Coord.X, Coord.Y)) // furniture may have been placed since the path was found
                         {

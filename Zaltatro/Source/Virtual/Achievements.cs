@@ -27,11 +27,11 @@ namespace Zaltatro.Source.Virtual
 
         internal Dictionary<int, AchievementLevel> Levels = new Dictionary<int, AchievementLevel>();
 
-        internal int getHave(SessionComponent session, uint p)
+        internal int getHave(SessionComponent session, uint AchievementId)
         {
-            if (p == 1)
+            if (AchievementId == 1)
                 return HarmonyEnvironment.dbManager.getOutput<DataTable>("SELECT * FROM user_tags WHERE user_id = '" + session.User._id + "'").Rows.Count;
-            else if (p == 5)
+            else if (AchievementId == 5)
                 return HarmonyEnvironment.dbManager.getOutput<int>("SELECT respect_given FROM users WHERE id = '" + session.User._id + "'");
             return 0;
         }

@@ -32,18 +32,18 @@ namespace Zaltatro.Source.Virtual
             HarmonyEnvironment.dbManager.popOutput<DataTable>("SELECT * FROM `messenger_friendships` WHERE `sender` = '" + UserId + "'", out Friendship);
             foreach (DataRow Dr in Friendship.Rows)
             {
-                DataRow U = null;
-                HarmonyEnvironment.dbManager.popOutput<DataRow>("SELECT * FROM `users` WHERE `id` = '" + (uint)Dr["receiver"] + "'", out U);
-                Buddies.Add(new VirtualUser(U));
+                DataRow FullUser = null;
+                HarmonyEnvironment.dbManager.popOutput<DataRow>("SELECT * FROM `users` WHERE `id` = '" + (uint)Dr["receiver"] + "'", out FullUser);
+                Buddies.Add(new VirtualUser(FullUser));
             }
             return Buddies;
         }
 
-        internal bool HasBuddy(uint uid, uint p)
+        internal bool HasBuddy(uint uid, uint BuddyId)
         {
             foreach (var virtual_user in GetBuddies(uid))
             {
-                if (virtual_user._id == p)
+                if (virtual_user._id == BuddyId)
                     return true;
             }
             return false;

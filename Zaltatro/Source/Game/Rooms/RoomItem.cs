@@ -74,16 +74,16 @@ namespace Zaltatro.Source.Game.Rooms
 
         public RoomItem(DataRow row)
         {
-            using (var dbClient = new DatabaseReader(row))
+            using (var Reader = new DatabaseReader(row))
             {
-                this._x = dbClient.getInt32("x");
-                this._y = dbClient.getInt32("y");
-                this._z = dbClient.getString("z");
-                this._id = dbClient.getUInt32("id");
-                this._baseitem = dbClient.getUInt32("baseid");
-                this._extradata = dbClient.getString("extradata");
-                this._rot = dbClient.getInt32("rot");
-                this._wallpos = dbClient.getString("wallpos");
+                this._x = Reader.getInt32("x");
+                this._y = Reader.getInt32("y");
+                this._z = Reader.getString("z");
+                this._id = Reader.getUInt32("id");
+                this._baseitem = Reader.getUInt32("baseid");
+                this._extradata = Reader.getString("extradata");
+                this._rot = Reader.getInt32("rot");
+                this._wallpos = Reader.getString("wallpos");
             }
         }
 

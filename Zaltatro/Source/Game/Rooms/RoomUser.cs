@@ -62,11 +62,11 @@ namespace Zaltatro.Source.Game.Rooms
         }
 
         public bool RequestWalk = false;
-        private bool bl = false;
+        private bool isWalking = false;
         public bool IsWalking
         {
-            get { return bl; }
-            set { bl = value; }
+            get { return isWalking; }
+            set { isWalking = value; }
         }
 
         public bool CompleteWalk = true;
@@ -116,7 +116,7 @@ namespace Zaltatro.Source.Game.Rooms
                 // the recipient and all that follows it is sent.
                 string[] Data = Talk.Split(' ');
                 string username = Data[0];
-                string Talk2 = string.Join(" ", Data, 1, Data.Length - 1);
+                string Text = string.Join(" ", Data, 1, Data.Length - 1);
 
                 // The username is escaped before it goes into the query. A zero id or a recipient
                 // with no session ends the whisper with an alert.
@@ -128,7 +128,7 @@ namespace Zaltatro.Source.Game.Rooms
                 }
 
                 Chat.AppendUInt32(Session.User._id);
-                Chat.AppendStringWithBreak(Talk2);
+                Chat.AppendStringWithBreak(Text);
                 Chat.AppendInt32(0);
                 Chat.AppendInt32(color);
                 Chat.AppendInt32(0);

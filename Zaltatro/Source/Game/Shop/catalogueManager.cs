@@ -50,19 +50,19 @@ namespace Zaltatro.Source.Game.Shop
             {
                 var Id = (uint)Row["id"];
                 var Items = (uint)Row["item_id"];
-                var Rang = (uint)Row["reward_level"];
+                var Level = (uint)Row["reward_level"];
 
                 // The first reward of a level creates its list. Every row is added exactly once
                 // and counted, whichever branch it takes.
-                if (!RecyclerRewards.ContainsKey(Rang))
+                if (!RecyclerRewards.ContainsKey(Level))
                 {
-                    RecyclerRewards.Add(Rang, new List<catalogueRecyclerRewards>());
-                    RecyclerRewards[Rang].Add(new catalogueRecyclerRewards(Id, Items, Rang));
+                    RecyclerRewards.Add(Level, new List<catalogueRecyclerRewards>());
+                    RecyclerRewards[Level].Add(new catalogueRecyclerRewards(Id, Items, Level));
                     totalRewards++;
                 }
                 else
                 {
-                    RecyclerRewards[Rang].Add(new catalogueRecyclerRewards(Id, Items, Rang));
+                    RecyclerRewards[Level].Add(new catalogueRecyclerRewards(Id, Items, Level));
                     totalRewards++;
                 }
             }

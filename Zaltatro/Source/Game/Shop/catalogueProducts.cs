@@ -64,9 +64,9 @@ namespace Zaltatro.Source.Game.Shop
         internal bool GetValue(string Type)
         {
             string data = "";
-            foreach (string ite in ItemIds)
+            foreach (string ItemId in ItemIds)
             {
-                data += (getBaseItem(uint.Parse(ite))).Type;
+                data += (getBaseItem(uint.Parse(ItemId))).Type;
             }
             if (data.Contains(Type))
                 return false;

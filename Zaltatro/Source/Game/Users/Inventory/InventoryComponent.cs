@@ -46,29 +46,29 @@ namespace Zaltatro.Source.Game.Users.Inventory
                 string name = petname[0];
                 string look = petname[2];
                 uint PetId = HarmonyEnvironment.dbManager.getActionOutput<uint>("INSERT INTO user_pets (user_id, room_id, name, race, color, type) VALUES ('" + Session.User._id + "', '0', '" + Escape(name) + "', '" + race + "', '" + Escape(look) + "', '" + uint.Parse(Item.CatalogName.Replace("a0 pet", "")) + "')");
-                Pet newp = new Pet(HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM user_pets WHERE id = '" + PetId + "'"));
-                Pets.Add(newp);
-                ServerMessage I = new ServerMessage(3400);
-                I.AppendBool(false);
-                newp.SerializeInventory(I);
-                I.Send(Session);
+                Pet NewPet = new Pet(HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM user_pets WHERE id = '" + PetId + "'"));
+                Pets.Add(NewPet);
+                ServerMessage Reply = new ServerMessage(3400);
+                Reply.AppendBool(false);
+                NewPet.SerializeInventory(Reply);
+                Reply.Send(Session);
 
-                I = new ServerMessage(Composers.PurchaseDone);
-                I.AppendUInt32(Item.Id);
-                I.AppendStringWithBreak(Item.CatalogName); //Name
-                I.AppendInt32(Item.CostCredits); //Credits
-                I.AppendInt32(Item.CostPixels > 0 ? Item.CostPixels : Item.CostCrystal); //Pixels
-                I.AppendInt32(Item.CostCrystal > 0 ? 105 : 0);
-                I.AppendBool(true);
-                I.AppendInt32(1);
-                I.AppendStringWithBreak(Item.getBaseItem(BaseItem).Type);
-                I.AppendInt32(Item.getBaseItem(BaseItem).SpriteId); //ID or SpriteId
-                I.AppendStringWithBreak("");
-                I.AppendInt32(1);
-                I.AppendInt32(0);
-                I.AppendStringWithBreak("");
-                I.AppendInt32(1);
-                I.Send(Session);
+                Reply = new ServerMessage(Composers.PurchaseDone);
+                Reply.AppendUInt32(Item.Id);
+                Reply.AppendStringWithBreak(Item.CatalogName); //Name
+                Reply.AppendInt32(Item.CostCredits); //Credits
+                Reply.AppendInt32(Item.CostPixels > 0 ? Item.CostPixels : Item.CostCrystal); //Pixels
+                Reply.AppendInt32(Item.CostCrystal > 0 ? 105 : 0);
+                Reply.AppendBool(true);
+                Reply.AppendInt32(1);
+                Reply.AppendStringWithBreak(Item.getBaseItem(BaseItem).Type);
+                Reply.AppendInt32(Item.getBaseItem(BaseItem).SpriteId); //ID or SpriteId
+                Reply.AppendStringWithBreak("");
+                Reply.AppendInt32(1);
+                Reply.AppendInt32(0);
+                Reply.AppendStringWithBreak("");
+                Reply.AppendInt32(1);
+                Reply.Send(Session);
 
                 Message.Init(Composers.InventoryNewItems);
                 Message.AppendInt32(1);
@@ -77,10 +77,10 @@ namespace Zaltatro.Source.Game.Users.Inventory
                 Message.AppendUInt32(PetId);
                 Message.Send(Session);
 
-                I = new ServerMessage(3827);
-                newp.SerializeInventory(I);
-                I.AppendBool(false);
-                I.Send(Session);
+                Reply = new ServerMessage(3827);
+                NewPet.SerializeInventory(Reply);
+                Reply.AppendBool(false);
+                Reply.Send(Session);
             }
             else
             {
