@@ -79,7 +79,7 @@ namespace Zaltatro.Source.Packets
 			Session.Room.SendToRoom(this);
 			
 			Init(Composers.RoomUserState);
-			AppendUInt32((uint)1);
+			AppendUInt32(1);
 			Session.RoomUser.SerializeState(this);
 			Session.Room.SendToRoom(this);
 

@@ -18,7 +18,7 @@ namespace Zaltatro.Source.Packets
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
             Init(Composers.UserObject);
-            AppendInt32((int)Session.User._id);
+            AppendUInt32(Session.User._id);
             AppendStringWithBreak(Session.User._username);
             AppendStringWithBreak(Session.User._look);
             AppendStringWithBreak(Session.User._gender);
@@ -147,7 +147,7 @@ namespace Zaltatro.Source.Packets
             AppendInt32(Requests.Count);
             foreach (VirtualUser vU in Requests)
             {
-                AppendInt32((int)vU._id);
+                AppendUInt32(vU._id);
                 AppendStringWithBreak(vU._username);
                 AppendStringWithBreak(vU._look);
             }
@@ -176,7 +176,7 @@ namespace Zaltatro.Source.Packets
                 if (Level > Achievement.Levels.Count)
                     Level = Achievement.Levels.Count;
                 var data = Achievement.Levels[Level];
-                AppendInt32((int)Achievement.Id);
+                AppendUInt32(Achievement.Id);
                 AppendInt32(Level);
                 AppendStringWithBreak(Achievement.Group_Name + Level);
                 AppendInt32(1);
@@ -217,7 +217,7 @@ namespace Zaltatro.Source.Packets
             bool is_online = HarmonyEnvironment.Sessions.ContainsKey((uint)user_id);
             System.Collections.Generic.List<Zaltatro.Source.Game.Groups.GroupMembership> groups = Zaltatro.Source.Game.Groups.GroupManager.Parse(user._id);
             Init(Composers.Profile);
-            AppendInt32((int)user._id);
+            AppendUInt32(user._id);
             AppendStringWithBreak(user._username);
             AppendStringWithBreak(user._look);
             AppendStringWithBreak(user._motto);

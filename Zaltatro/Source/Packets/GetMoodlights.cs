@@ -17,7 +17,6 @@ namespace Zaltatro.Source.Packets
         public void Invoke(Sessions.SessionComponent Session, ClientMessage Msg)
         {
             var Dictionary = Session.Room.Furniture;
-            List<RoomItem> Furniture = new List<RoomItem>();
             foreach (var roomItems in Dictionary.Values.ToArray())
             {
                 foreach (RoomItem item in roomItems.Where(items => items.GetBase().InteractionType == "dimmer"))
@@ -35,7 +34,7 @@ namespace Zaltatro.Source.Packets
                 i += 1;
                 AppendInt32(i);
 
-                AppendInt32(int.Parse(Preset.BackgroundOnly ? "1" : "0") + 1);
+                AppendInt32(Preset.BackgroundOnly ? 2 : 1);
                 AppendStringWithBreak(Preset.ColorCode);
                 AppendInt32(Preset.ColorIntensity);
             }

@@ -22,8 +22,8 @@ namespace Zaltatro.Source.Packets
             BigInteger E = new BigInteger(3L);
             BigInteger D = new BigInteger(PrivateExponent, 16);
             Session.Crypto = new HabboCrypto(N, E, D);
-            string prime =  ((DiffieHellman)Session.Crypto).Prime.ToString();
-            string generator =((DiffieHellman)Session.Crypto).Generator.ToString();
+            string prime =  Session.Crypto.Prime.ToString();
+            string generator =Session.Crypto.Generator.ToString();
             HarmonyEnvironment.SulakeBannerTokens.Add(randomString,string.Format("{0}:{1}",prime,generator));
             Init(Composers.RsaSecretToken);
             AppendStringWithBreak(randomString);

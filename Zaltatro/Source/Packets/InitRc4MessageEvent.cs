@@ -20,7 +20,7 @@ namespace Zaltatro.Source.Packets
 			{
 				return;
 			}
-			string serverPublicKey = ((DiffieHellman)Session.Crypto).PublicKey.ToString();
+			string serverPublicKey = Session.Crypto.PublicKey.ToString();
 
 			Init(Composers.PublicKey);
 			AppendStringWithBreak(serverPublicKey);

@@ -29,7 +29,7 @@ namespace Zaltatro.Source.Packets
 
             HarmonyEnvironment.dbManager.getOutput<Action>("UPDATE items SET extradata = '" + Item.Extradata + "' WHERE id = '" + _itemid + "'");
             Init(3423);
-            AppendStringWithBreak(_itemid.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+            AppendStringWithBreak(_itemid.ToString(CultureInfo.InvariantCulture));
             AppendInt32(0);
             AppendStringWithBreak(Item.Extradata);
             Send(Session);

@@ -23,7 +23,7 @@ namespace Zaltatro.Source.Packets
             }
 
             Init(1397);
-            AppendStringWithBreak(item_id.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+            AppendStringWithBreak(item_id.ToString(CultureInfo.InvariantCulture));
             AppendStringWithBreak(Item.Extradata);
             Send(Session);
         }

@@ -120,9 +120,9 @@ namespace Zaltatro.Source.Packets
                 Init(Composers.PlaceItem);
                 AppendUInt32(itm_id);
                 AppendInt32(Furni.SpriteId);
-                AppendInt32(int.Parse(args[1].ToString()));
-                AppendInt32(int.Parse(args[2].ToString()));
-                AppendInt32(int.Parse(args[3].ToString()));
+                AppendInt32(x);
+                AppendInt32(y);
+                AppendInt32(rot);
                 AppendStringWithBreak(item.Z);
                 AppendInt32(0);
                 AppendInt32(0);

@@ -114,8 +114,8 @@ namespace Zaltatro.Source.Game.Rooms
                     status = c * 1000 + b;
                     message.AppendInt32(status);
 
-                    uint Id = (uint)int.Parse(data[0]);
-                    DataRow Purchaser = HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM users WHERE id = '" + Id + "'");
+                    uint PurchaserId = (uint)int.Parse(data[0]);
+                    DataRow Purchaser = HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM users WHERE id = '" + PurchaserId + "'");
                     var user = Purchaser != null ? new VirtualUser(Purchaser) : null;
                     if (user != null)
                     {

@@ -84,11 +84,11 @@ namespace Zaltatro.Source.Game.Rooms
 
             short Header = 0;
             if (Type == ChatType.TALK)
-                Header = (short)(616);
+                Header = 616;
             else if (Type == ChatType.SHOUT)
-                Header = (short)(675);
+                Header = 675;
             else if (Type == ChatType.WHISPER)
-                Header = (short)(3486);
+                Header = 3486;
 
             // Any type other than talk, shout and whisper leaves Header at zero, so nothing is
             // sent.
