@@ -1,4 +1,4 @@
--- Jobs 9-11 (catalogue, purchase, inventory): users 20-29; pages, products, furniture, items, pets 200-299.
+-- Catalogue, purchase and inventory: users 20-29; pages, products, furniture, items, pets 200-299.
 INSERT INTO users (id, username, auth_ticket, `rank`, credits, activity_points) VALUES
   (20, 'shopper', 'ticket-catalogue', 1, 0, 0), (21, 'browser', 'ticket-staffpage', 1, 0, 0),
   (22, 'buyer', 'ticket-buyer', 1, 100, 50), (23, 'refused', 'ticket-refused', 1, 100, 50),

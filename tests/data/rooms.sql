@@ -1,4 +1,4 @@
--- Jobs 12-16: users 30-39; rooms, a public, a group and furniture 300-399.
+-- Navigator, own rooms, entering, chat and chat commands: users 30-39; rooms, a public, a group and furniture 300-399.
 INSERT INTO users (id, username, auth_ticket, `rank`, credits, activity_points, home_room) VALUES
 (30, 'rooms_nav', 'rooms-30', 1, 0, 0, 0), (31, 'rooms_deco', 'rooms-31', 1, 0, 0, 302),
 (32, 'rooms_setter', 'rooms-32', 1, 0, 0, 0), (33, 'rooms_voter', 'rooms-33', 1, 0, 0, 0),

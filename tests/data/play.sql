@@ -1,4 +1,4 @@
--- Jobs 17-22 (moving, room furniture, groups, quests, moderation, game center): users 40-49, rows 400-499.
+-- Moving, room furniture, groups, quests, moderation, game center: users 40-49, rows 400-499.
 INSERT INTO users (id, username, auth_ticket) VALUES (40, 'walker', 'ticket-walker'), (42, 'stroller', 'ticket-stroller'),
   (44, 'decorator', 'ticket-decorator'), (45, 'guildmember', 'ticket-guildmember'), (46, 'guildowner', 'ticket-guildowner'),
   (47, 'quester', 'ticket-quester'), (48, 'moderator', 'ticket-moderator');

@@ -1,4 +1,4 @@
--- Jobs 3-8: users 10-19; achievement, category, group and badge rows 100-199.
+-- Login, hotel view, friends, achievements, profile, badges, looks and tags: users 10-19; achievement, category, group and badge rows 100-199.
 INSERT INTO users (id, username, auth_ticket, `rank`, home_room) VALUES (10, 'u_login', 'ticket-login', 1, 100),
 (11, 'u_staff', 'ticket-staff', 6, 0), (12, 'u_rank5', 'ticket-rank5', 5, 0), (14, 'u_friends', 'ticket-friends', 1, 0),
 (16, 'u_asker', 'ticket-asker', 7, 0), (17, 'u_badges', 'ticket-badges', 1, 0), (19, 'u_profile', 'ticket-profile', 1, 0);
