@@ -41,7 +41,7 @@ namespace Zaltatro.Source.Virtual
         }
 
         /// <summary>
-        /// A new messenger each call: its lists grow with every Get call on it.
+        /// A new messenger each call.
         /// </summary>
         public VirtualMessenger GetMessenger()
         {
