@@ -35,10 +35,10 @@ namespace Zaltatro.Source.Packets
                 AppendStringWithBreak("");
                 if (InfoRow != null)
                 {
-                    using (DatabaseReader reader2 = new DatabaseReader(InfoRow))
+                    using (DatabaseReader InfoReader = new DatabaseReader(InfoRow))
                     {
-                        AppendInt32(Cast.getCeilingInt((HarmonyEnvironment.TimeStamp - reader2.getDouble("reg_timestamp")) / 60));
-                        AppendInt32(Cast.getCeilingInt((HarmonyEnvironment.TimeStamp - reader2.getDouble("login_timestamp")) / 60));
+                        AppendInt32(Cast.getCeilingInt((HarmonyEnvironment.TimeStamp - InfoReader.getDouble("reg_timestamp")) / 60));
+                        AppendInt32(Cast.getCeilingInt((HarmonyEnvironment.TimeStamp - InfoReader.getDouble("login_timestamp")) / 60));
                     } 
                 }
                 else
@@ -49,12 +49,12 @@ namespace Zaltatro.Source.Packets
                 AppendBool(HarmonyEnvironment.Sessions.ContainsKey(UID));
                 if (InfoRow != null)
                 {
-                    using (DatabaseReader reader2 = new DatabaseReader(InfoRow))
+                    using (DatabaseReader InfoReader = new DatabaseReader(InfoRow))
                     {
-                        AppendInt32(reader2.getInt32("cfhs"));
-                        AppendInt32(reader2.getInt32("cfhs_abusive"));
-                        AppendInt32(reader2.getInt32("cautions"));
-                        AppendInt32(reader2.getInt32("bans"));
+                        AppendInt32(InfoReader.getInt32("cfhs"));
+                        AppendInt32(InfoReader.getInt32("cfhs_abusive"));
+                        AppendInt32(InfoReader.getInt32("cautions"));
+                        AppendInt32(InfoReader.getInt32("bans"));
                     }
                 }
                 else

@@ -16,9 +16,9 @@ namespace Zaltatro.Source.Packets
         public void Invoke(SessionComponent Session, ClientMessage Msg)
         {
             string Data = Msg.getString();
-            string[] Data2 = Data.Split(' ');
-            uint ItemId = uint.Parse(Data2[0]);
-            string wall = Data2[1];
+            string[] Parts = Data.Split(' ');
+            uint ItemId = uint.Parse(Parts[0]);
+            string wall = Parts[1];
             if (wall.StartsWith(":")) {
                 
             }
@@ -28,18 +28,18 @@ namespace Zaltatro.Source.Packets
                 if (dRow == null || !Session.User.InventoryComponent.getItems().ContainsKey(ItemId))
                     return;
                 BaseFurniture Furni = new BaseFurniture().Parse((uint)dRow["base_item"]);
-                int x = int.Parse(Data2[1]);
-                int y = int.Parse(Data2[2]);
-                int z = int.Parse(Data2[3]);
-                HarmonyEnvironment.dbManager.getOutput<Action>("INSERT INTO room_items (id,room_id,base_item,extra_data,x,y,z,rot) VALUES ('" + ItemId + "', '" + Session.Room.Id + "', '" + (uint)dRow["base_item"] + "', '" + MySqlHelper.EscapeString(dRow["extra_data"].ToString()) + "', '" + int.Parse(Data2[1]) + "', '" + int.Parse(Data2[2]) + "', '0', '" + int.Parse(Data2[3]) + "')");
+                int x = int.Parse(Parts[1]);
+                int y = int.Parse(Parts[2]);
+                int rot = int.Parse(Parts[3]);
+                HarmonyEnvironment.dbManager.getOutput<Action>("INSERT INTO room_items (id,room_id,base_item,extra_data,x,y,z,rot) VALUES ('" + ItemId + "', '" + Session.Room.Id + "', '" + (uint)dRow["base_item"] + "', '" + MySqlHelper.EscapeString(dRow["extra_data"].ToString()) + "', '" + x + "', '" + y + "', '0', '" + rot + "')");
                 Session.User.InventoryComponent.removeItem(ItemId);
 
                 Init(Composers.PlaceItem);
                 AppendUInt32(ItemId);
                 AppendInt32(Furni.SpriteId);
-                AppendInt32(int.Parse(Data2[1]));
-                AppendInt32(int.Parse(Data2[2]));
-                AppendInt32(int.Parse(Data2[3]));
+                AppendInt32(x);
+                AppendInt32(y);
+                AppendInt32(rot);
                 AppendStringWithBreak("0.0");
                 AppendInt32(0);
                 AppendInt32(0);
