@@ -39,12 +39,12 @@ namespace Zaltatro.Source.Game.Users.Inventory
             {
                 if (Extradata == null)
                     return;
-                string[] petname = Extradata.Split(System.Convert.ToChar(10));
+                string[] PetData = Extradata.Split(System.Convert.ToChar(10));
                 uint race;
-                if (petname.Length < 3 || !uint.TryParse(petname[1], out race))
+                if (PetData.Length < 3 || !uint.TryParse(PetData[1], out race))
                     return;
-                string name = petname[0];
-                string look = petname[2];
+                string name = PetData[0];
+                string look = PetData[2];
                 uint PetId = HarmonyEnvironment.dbManager.getActionOutput<uint>("INSERT INTO user_pets (user_id, room_id, name, race, color, type) VALUES ('" + Session.User._id + "', '0', '" + Escape(name) + "', '" + race + "', '" + Escape(look) + "', '" + uint.Parse(Item.CatalogName.Replace("a0 pet", "")) + "')");
                 Pet NewPet = new Pet(HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM user_pets WHERE id = '" + PetId + "'"));
                 Pets.Add(NewPet);
@@ -84,9 +84,9 @@ namespace Zaltatro.Source.Game.Users.Inventory
             }
             else
             {
-                int i = HarmonyEnvironment.dbManager.getActionOutput<int>("INSERT INTO items (baseid, userid, extradata) VALUES ('" + BaseItem + "', '" + Session.User._id + "', '" + Escape(!Item.CatalogName.Contains("floor") && !Item.CatalogName.Contains("wallpaper") && !Item.CatalogName.Contains("landscape") ? Extradata : Item.CatalogName.Split('_')[2]) + "')");
-                var row = HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM items WHERE id = '" + i + "'");
-                Session.User.InventoryComponent.Items.Add((uint)i, row);
+                int ItemId = HarmonyEnvironment.dbManager.getActionOutput<int>("INSERT INTO items (baseid, userid, extradata) VALUES ('" + BaseItem + "', '" + Session.User._id + "', '" + Escape(!Item.CatalogName.Contains("floor") && !Item.CatalogName.Contains("wallpaper") && !Item.CatalogName.Contains("landscape") ? Extradata : Item.CatalogName.Split('_')[2]) + "')");
+                var row = HarmonyEnvironment.dbManager.getOutput<DataRow>("SELECT * FROM items WHERE id = '" + ItemId + "'");
+                Session.User.InventoryComponent.Items.Add((uint)ItemId, row);
                 int Type = 1;
                 if (furni.Type == "i")
                     Type = 2;
@@ -98,7 +98,7 @@ namespace Zaltatro.Source.Game.Users.Inventory
                 Message.AppendInt32(1);
                 Message.AppendInt32(Type);
                 Message.AppendInt32(1);
-                Message.AppendInt32(i);
+                Message.AppendInt32(ItemId);
                 Message.Send(Session);
             }
         }
